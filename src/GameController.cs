@@ -460,7 +460,7 @@ public class GameController : MonoBehaviour
 
     public void OpenPriceGiftPanel()
     {
-        PriceGiftPanelUI _PriceGiftPanelUI = m_Pm.OpenPanel<PriceGiftPanelUI>(nameof(PriceGiftPanelUI), "Prefabs/UI/" + nameof(MainTableUI));
+        PriceGiftPanelUI _PriceGiftPanelUI = m_Pm.OpenPanel<PriceGiftPanelUI>(nameof(PriceGiftPanelUI), "Prefabs/UI/" + nameof(PriceGiftPanelUI));
         _PriceGiftPanelUI.SetLevelPricePanel();
     }
     bool isOpenVipGetPricePanel;
@@ -777,7 +777,7 @@ public class GameController : MonoBehaviour
         //判断理发位置是否锁了
         if (tableId != 0)
         {
-            if (!GameDataUtils.tableIsUnLock[tableId])
+            if (!GameDataUtils.tableIsUnLock[tableId + _mapId * 4])
                 return 0;
         }
        

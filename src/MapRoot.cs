@@ -370,6 +370,15 @@ public class MapRoot:MonoBehaviour
 
 		public void ReduceAllBuffTime()
 		{
+			foreach (string key in new List<string>(GameDataUtils._AllBuffsList.Keys))
+			{
+				BaseBuff buff = GameDataUtils._AllBuffsList[key];
+				if (buff.isOpen)
+				{
+					buff.duration -= GameDataUtils.timeD_value;
+					GameDataUtils._AllBuffsList[key] = buff;
+				}
+			}
 		}
 
 		/// <summary>
