@@ -81,7 +81,7 @@ namespace SimpleJson
                     return element.GetString();
                 case JsonValueKind.Number:
                     long l;
-                    return element.TryGetInt64(out l) ? l : element.GetDouble();
+                    return element.TryGetInt64(out l) ? (object)l : element.GetDouble();
                 case JsonValueKind.True:
                     return true;
                 case JsonValueKind.False:

@@ -95,7 +95,7 @@ namespace UnityEngine
             object[] args = { value };
             foreach (MonoBehaviour b in s_Behaviours.ToArray())
             {
-                if (Live(b) && b.enabled) Send(b, message, args);
+                if (Live(b)) Send(b, message, args);
             }
         }
 

@@ -230,13 +230,12 @@ namespace UnityEngine
                 }
                 return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
             }
-            set { this = Euler(value); }
         }
 
         private static float Wrap(float a)
         {
             a %= 360f;
-            return a < 0f ? a + 360f : a;
+            return a < 0f ? a + 360f : a + 0f;
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)

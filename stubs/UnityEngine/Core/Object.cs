@@ -41,7 +41,7 @@ namespace UnityEngine
 
         public override bool Equals(object other)
         {
-            return other is Object o ? this == o : other == null && IsNull(this);
+            return ReferenceEquals(this, other) || other == null && IsNull(this);
         }
 
         public override int GetHashCode()
@@ -77,22 +77,12 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Cloner.Clone(original, null, false);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, false);
+            return (T)Cloner.Clone(original);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)Cloner.Clone(original, null, false, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, false, position, rotation);
+            return (T)Cloner.Clone(original, position, rotation);
         }
     }
 
@@ -104,10 +94,6 @@ namespace UnityEngine
         internal bool m_Template;
         internal bool m_DontDestroy;
         private RectTransform m_Transform;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name) : this(name, false, false)
         {
@@ -185,28 +171,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            T found = FindInChildren<T>(includeInactive);
-            if (found == null && m_Placeholder) return GetComponent<T>();
-            return found;
-        }
-
-        private T FindInChildren<T>(bool includeInactive)
-        {
-            if (!includeInactive && !activeInHierarchy && !m_Template) return default(T);
-            foreach (Component c in m_Components)
-            {
-                if (c is T t) return t;
-            }
-            foreach (Transform child in m_Transform.m_Children)
-            {
-                T found = child.gameObject.FindInChildren<T>(includeInactive);
-                if (found != null) return found;
-            }
-            return default(T);
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> list = new List<T>();
@@ -216,7 +180,7 @@ namespace UnityEngine
 
         private void CollectInChildren<T>(List<T> list, bool includeInactive)
         {
-            if (!includeInactive && !activeInHierarchy && !m_Template) return;
+            if (!includeInactive && !(m_Template ? m_ActiveSelf : activeInHierarchy)) return;
             foreach (Component c in m_Components)
             {
                 if (c is T t) list.Add(t);
@@ -229,7 +193,9 @@ namespace UnityEngine
 
         internal void DestroyTree()
         {
-            m_Transform.SetParent(null, false);
+            Transform parent = m_Transform.parent;
+            if (parent != null) parent.m_Children.Remove(m_Transform);
+            m_Transform.m_Parent = null;
             EngineHost.RemoveRoot(this);
             MarkDestroyed();
         }
@@ -264,11 +230,6 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             return m_GameObject.GetComponent(type);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentInChildren<T>(includeInactive);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -319,9 +280,9 @@ namespace UnityEngine
     {
         private static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
 
-        internal static Object Clone(Object original, Transform parent, bool worldStays, Vector3? position = null, Quaternion? rotation = null)
+        internal static Object Clone(Object original, Vector3? position = null, Quaternion? rotation = null)
         {
-            if (IsNullRef(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             if (!(original is GameObject) && !(original is Component))
             {
                 Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
@@ -342,15 +303,9 @@ namespace UnityEngine
                 root.transform.position = position.Value;
                 root.transform.rotation = rotation.Value;
             }
-            if (parent != null) root.transform.SetParent(parent, worldStays);
-            else EngineHost.AddRoot(root);
+            EngineHost.AddRoot(root);
             if (root.activeInHierarchy) EngineHost.AwakeTree(root);
             return map[original];
-        }
-
-        private static bool IsNullRef(Object o)
-        {
-            return Object.IsNull(o);
         }
 
         private static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)

@@ -46,11 +46,7 @@ namespace UnityEngine
             if (m_Parent != null) m_Parent.m_Children.Remove(this);
             else EngineHost.RemoveRoot(go);
             m_Parent = p;
-            if (p != null)
-            {
-                p.m_Children.Add(this);
-                if (p.gameObject.m_Template) go.m_Template = true;
-            }
+            if (p != null) p.m_Children.Add(this);
             else if (!go.m_Template && !go.m_Destroyed) EngineHost.AddRoot(go);
             if (worldPositionStays)
             {

@@ -9,7 +9,7 @@ namespace UnityEngine.UI
         private static Material s_DefaultGraphicMaterial;
         private Material m_Material;
 
-        public static Material defaultGraphicMaterial
+        private static Material defaultGraphicMaterial
         {
             get
             {

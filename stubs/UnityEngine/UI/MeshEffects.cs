@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI mesh pieces (UnityEngine.UI): VertexHelper, UIVertex, BaseMeshEffect, Shadow, raycast filter and RectTransformUtility.
+// Stand-in for Unity's UI mesh pieces (UnityEngine.UI, UnityEngine): VertexHelper, UIVertex, BaseMeshEffect, Shadow, Color32, ICanvasRaycastFilter, RectTransformUtility.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 

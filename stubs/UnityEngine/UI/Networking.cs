@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityWebRequest (UnityEngine.Networking): a real HTTP GET, sent at once, to the host that UNITY_WEB_HOST names when set.
+// Stand-in for Unity's UnityWebRequest (UnityEngine.Networking): a real HTTP GET, sent at once, to the host that UNITY_WEB_HOST names when set; and the UnityEngine.iOS namespace.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
