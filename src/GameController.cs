@@ -701,13 +701,13 @@ public class GameController : MonoBehaviour
         {
             endUnit = n.Substring(n.Length - 1, 1);
         }
-        // The label counts up from 0 to the target over 0.8 seconds.
-        DOTween.To(() => reslutA, x => reslutA = x, reslutB, 0.8f).OnUpdate(() =>
+        // The label counts up from 0 to the target over 0.8 seconds, on its own copies so that
+        // another label's count running at the same time cannot change it.
+        float shown = 0;
+        string unit = endUnit == " " ? string.Empty : endUnit; // a space unit means no suffix
+        DOTween.To(() => shown, x => shown = x, reslutB, 0.8f).OnUpdate(() =>
         {
-            // A space unit means no suffix, so it is shown as nothing.
-            if (endUnit == " ")
-                endUnit = string.Empty;
-            _mGlodLabel.text = "$" + reslutA.ToString("0.0") + endUnit;
+            _mGlodLabel.text = "$" + shown.ToString("0.0") + unit;
         });
     }
     float reslutA;
@@ -742,14 +742,18 @@ public class GameController : MonoBehaviour
 
 
         //终越数
+        endUnit = n.Substring(n.Length - 1, 1);
         if (!float.TryParse(n.Substring(0, n.Length - 1), out reslutB))
         {
             reslutB = float.Parse(n.Substring(0, n.Length - 2));
+            endUnit = n.Substring(n.Length - 2, 2);
         }
 
-        DOTween.To(() => reslutA, x => reslutA = x, reslutB, 0.8f).OnUpdate(() =>
+        float shown = reslutA;
+        string unit = endUnit;
+        DOTween.To(() => shown, x => shown = x, reslutB, 0.8f).OnUpdate(() =>
         {
-            _mGlodLabel.text = "$" + reslutA.ToString("0.0") + endUnit;
+            _mGlodLabel.text = "$" + shown.ToString("0.0") + unit;
         });
     }
 

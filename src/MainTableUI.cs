@@ -185,6 +185,8 @@ public class MainTableUI : BaseView
         
         SetgameObjSetActive(vipTipBtn.gameObject, false);
         SetgameObjSetActive(addSpeedBuffBtn.gameObject, false);
+        SetgameObjSetActive(BookAddCustomBuffBtn.gameObject, false);
+        SetgameObjSetActive(LevelUpBtn.gameObject, false);
         VipTimeCountImg.fillAmount = 1;
     }
     // 初始化添加点击事件

@@ -742,6 +742,7 @@ public class MapGroupItem : MonoBehaviour
         // Creates this district's customer pool of 16 parked far off-screen at x = -5000.
         PoolManager._ins.CreateNewTypePool("Customer" + _mapId, customer, 16, Vector3.left * 5000.0f);
         GameController._instance.m_MapRoot.mMapGroupItemList[_mapId].mineBarberCtrlList[0].UnlockNewTable();
+        mineBarberCtrlList[0].loopBarberCutAction();
 
         GameController._instance.m_MapRoot.UnLockNextMapState();
     }

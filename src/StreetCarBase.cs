@@ -90,6 +90,8 @@ public class StreetCarBase : MonoBehaviour
 
     public void VipCarStop()
     {
+        // The drive off ends at the edge, where CheckIsInScreen alone returns the car to the pool.
+        agency.OnCompented = null;
         targetPos = new Vector2(checkMaxX, carY);
         if (ShowVipCustomer != null)
         {

@@ -118,8 +118,8 @@ public class UpgradePanelUI : BaseView
         // starts its third stage.
         if (GameDataUtils.IsFinishNewPlayerGuide == 1)
         {
-            GameController._instance.m_MapRoot.PrePareNewPlayerGuideThirdStep();
             GameDataUtils.IsFinishNewPlayerGuide = 2;
+            GameController._instance.m_MapRoot.PrePareNewPlayerGuideThirdStep();
             SDKSupervisorDemo.GADesignEvent("Guide_LineLvUp");
         }
     }

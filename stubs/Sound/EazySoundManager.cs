@@ -1,4 +1,4 @@
-// Replacement for Eazy Sound Manager (Hellmade.Sound): keeps the playing Audio objects by id and the three global volumes; nothing is heard.
+// Replacement for Eazy Sound Manager (Hellmade.Sound): keeps the playing Audio objects by id and the three global volumes, and prints a line for each music track started; nothing is heard.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -60,6 +60,7 @@ namespace Hellmade.Sound
         {
             foreach (Audio audio in audios.Values.Where(a => a.music))
                 audio.Stop();
+            Debug.Log("EazySoundManager: music " + clip.name);
             return Play(clip, volume, true);
         }
 
