@@ -16,16 +16,8 @@ public class BonusTests
     static string Rep(string s, int n) => string.Concat(Enumerable.Repeat(s, n));
 
     // A player with only map 0's first table, barber level 1 (a cut pays 10), $1000; left `away` s ago (0: no exit time).
-    static void Save(GameRun run, int guide, long away, int money = 1000)
-    {
-        long exit = away == 0 ? 0 : TimeHelper.ConvertDateTimeInt(DateTime.Now) - away;
-        File.WriteAllText(run.PrefsFile, "{\"strings\":{\"GatherImdex\":\"" + exit + "\",\"CurrentMoney\":\"" + money + "\",\"CurrentExperence\":\"0\"," +
-            "\"LevelNum\":\"0\",\"MaxUnlockMapId\":\"0\",\"IsFinishNewPlayerGuide\":\"" + guide + "\",\"isGuidedScoreClose\":\"0\"," +
-            "\"WatchVideoUnlockMapNum\":\"0\",\"timeD_value\":\"0\",\"SettingIsMute\":\"False\",\"isHasGuidedScore\":\"False\",\"SpeedUpDuration\":\"60\"," +
-            "\"mapIsUnLock\":\"True" + Rep(",False", 5) + "\",\"tableIsUnLock\":\"True" + Rep(",False", 23) + "\",\"BarberLevel\":\"1" + Rep(",0", 23) +
-            "\",\"hairStyleLevel\":\"0" + Rep(",0", 23) + "\",\"seatLevel\":\"0" + Rep(",0", 23) + "\",\"currenGuestLevelList\":\"0,0,0,0,0,0\"," +
-            "\"currenCustomCutHairSpeedLevelList\":\"0,0,0,0,0,0\",\"currenMoneyLevelList\":\"0,0,0,0,0,0\"}}");
-    }
+    static void Save(GameRun run, int guide, long away, int money = 1000) => run.Save("GatherImdex=" + (away == 0 ? 0 : TimeHelper.ConvertDateTimeInt(DateTime.Now) - away),
+        "CurrentMoney=" + money, "IsFinishNewPlayerGuide=" + guide, "BarberLevel=1" + Rep(",0", 23));
 
     static string Saved(GameRun run, string key) => JsonNode.Parse(File.ReadAllText(run.PrefsFile))["strings"][key].GetValue<string>();
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 using Xunit;
 
 /// <summary>
@@ -29,6 +30,29 @@ public sealed class GameRun : IDisposable
     }
 
     public string PrefsFile => settings["UNITY_PLAYERPREFS_FILE"];
+
+    /// <summary>"first,rest,rest,..." with n items.</summary>
+    public static string List(string first, string rest, int n) => first + string.Concat(Enumerable.Repeat("," + rest, n - 1));
+
+    /// <summary>Writes a saved game (DBManager's keys): guide done, then the given key=value pairs.</summary>
+    public void Save(params string[] pairs)
+    {
+        var s = new Dictionary<string, string>
+        {
+            ["CurrentMoney"] = "0", ["CurrentExperence"] = "0", ["LevelNum"] = "0", ["MaxUnlockMapId"] = "0",
+            ["IsFinishNewPlayerGuide"] = "5", ["isGuidedScoreClose"] = "0", ["WatchVideoUnlockMapNum"] = "0",
+            ["timeD_value"] = "0", ["SettingIsMute"] = "False", ["isHasGuidedScore"] = "False", ["SpeedUpDuration"] = "60",
+            ["mapIsUnLock"] = List("True", "False", 6), ["tableIsUnLock"] = List("True", "False", 24),
+            ["BarberLevel"] = List("0", "0", 24), ["hairStyleLevel"] = List("0", "0", 24), ["seatLevel"] = List("0", "0", 24),
+            ["currenGuestLevelList"] = List("0", "0", 6), ["currenCustomCutHairSpeedLevelList"] = List("0", "0", 6),
+            ["currenMoneyLevelList"] = List("0", "0", 6),
+        };
+        foreach (string p in pairs)
+        {
+            s[p.Substring(0, p.IndexOf('='))] = p.Substring(p.IndexOf('=') + 1);
+        }
+        File.WriteAllText(PrefsFile, JsonSerializer.Serialize(new { floats = new Dictionary<string, float>(), strings = s }));
+    }
 
     /// <summary>Runs the commands (one a line) and returns what the game printed.</summary>
     public string Play(string commands)

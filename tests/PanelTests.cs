@@ -1,5 +1,4 @@
 using System.IO;
-using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -9,25 +8,13 @@ public class PanelTests
     const string Knob = "SettingPlanelUI/soundButton/Button/ButtonImg/btnitem";
     const string Stars = "UIGuidedScore/Panel_Scores/";
 
-    // A saved game with the guide done; no exit time, so no away-time panel.
-    static string Saved(string level = "0", string exp = "0")
-    {
-        string Zeros(int n) => string.Join(",", Enumerable.Repeat("0", n));
-        return "{\"floats\":{},\"strings\":{\"CurrentMoney\":\"100\",\"CurrentExperence\":\"" + exp + "\",\"LevelNum\":\"" + level +
-            "\",\"MaxUnlockMapId\":\"0\",\"IsFinishNewPlayerGuide\":\"5\",\"isGuidedScoreClose\":\"0\",\"WatchVideoUnlockMapNum\":\"0\",\"timeD_value\":\"0\"," +
-            "\"SettingIsMute\":\"False\",\"isHasGuidedScore\":\"False\",\"SpeedUpDuration\":\"60\",\"mapIsUnLock\":\"True" + string.Concat(Enumerable.Repeat(",False", 5)) +
-            "\",\"tableIsUnLock\":\"True" + string.Concat(Enumerable.Repeat(",False", 23)) + "\",\"BarberLevel\":\"" + Zeros(24) + "\",\"hairStyleLevel\":\"" + Zeros(24) +
-            "\",\"seatLevel\":\"" + Zeros(24) + "\",\"currenGuestLevelList\":\"" + Zeros(6) + "\",\"currenCustomCutHairSpeedLevelList\":\"" + Zeros(6) +
-            "\",\"currenMoneyLevelList\":\"" + Zeros(6) + "\"}}";
-    }
-
     [Fact]
     public void Job16_SettingsSoundSwitchMutesAndHoldsAtTheNextStart()
     {
         using var run = new GameRun();
         // A new player (guide 0): the settings button opens nothing.
         Assert.Contains("not found: SettingPlanelUI\n", run.Play("frames 150\nclick MainTableUI/top/setting\nframes 5\nshow SettingPlanelUI"));
-        File.WriteAllText(run.PrefsFile, Saved());
+        run.Save("CurrentMoney=100"); // guide done; no exit time, so no away-time panel
         string o = run.Play("frames 150\nclick MainTableUI/top/setting\nframes 5\nshow " + Knob + "\nclick SettingPlanelUI/soundButton/Button\nframes 30\nshow " + Knob +
             "\nclick SettingPlanelUI/Exit\nframes 2\nshow SettingPlanelUI\npause");
         Assert.EndsWith("pos=(-34, 0)", GameRun.Shown(o, Knob, 0));
@@ -49,10 +36,10 @@ public class PanelTests
         // Level 5 is reached (the level button shows): the prompt waits for the 120th second of play.
         string play = "frames 7400\nshow UIGuidedScore";
         using var offline = new GameRun("UNITY_INTERNET_REACHABILITY=NotReachable");
-        File.WriteAllText(offline.PrefsFile, Saved("4", "8100"));
+        offline.Save("CurrentMoney=100", "LevelNum=4", "CurrentExperence=8100");
         Task<string> refused = Task.Run(() => offline.Play(play));
         using var run = new GameRun();
-        File.WriteAllText(run.PrefsFile, Saved("4", "8100"));
+        run.Save("CurrentMoney=100", "LevelNum=4", "CurrentExperence=8100");
         string o = run.Play(play + "\nclick " + Stars + "StarsList/stars (2)/starB\nshow " + Stars + "StarsList/stars (2)/starF\nshow " + Stars + "StarsList/stars (3)/starF\nshow " +
             Stars + "Star4lest\nshow " + Stars + "Star4More\nclick " + Stars + "Star4lest/Button_Suggest\nshow UIGuidedScore/Panel_Send\nclick UIGuidedScore/Panel_Send/Button_Send\nframes 1\nshow UIGuidedScore\npause");
         void Is(string path, string active, int nth = -1) => Assert.StartsWith(path + ": active=" + active, GameRun.Shown(o, path, nth));

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Numerics;
-using System.Text.Json;
 using System.Text.RegularExpressions;
 using CommonWorkFlow;
 using CommonWorkFlow.SoundManager;
@@ -20,23 +19,6 @@ public class ShopTests
 {
     const string Map0 = "GameController/MapRoot/MapRroup/CyttingMapsScrollGroup/Viewport/Content/MapGroupItem0";
 
-    static string Row(int n, int first, string rest = "0") => first + string.Concat(Enumerable.Repeat("," + rest, n - 1));
-
-    /// <summary>A saved game on map 0 with only its first table open; the levels are that table's or map's.</summary>
-    static void Save(GameRun run, int barber = 0, int style = 0, int seat = 0, int guest = 0, int profit = 0)
-    {
-        var s = "CurrentMoney CurrentExperence LevelNum MaxUnlockMapId isGuidedScoreClose WatchVideoUnlockMapNum timeD_value"
-            .Split(' ').ToDictionary(k => k, k => "0");
-        s["IsFinishNewPlayerGuide"] = "5";
-        s["SettingIsMute"] = s["isHasGuidedScore"] = "False";
-        s["SpeedUpDuration"] = "60";
-        s["mapIsUnLock"] = "True" + Row(6, 0, "False").Substring(1);
-        s["tableIsUnLock"] = "True" + Row(24, 0, "False").Substring(1);
-        (s["BarberLevel"], s["hairStyleLevel"], s["seatLevel"]) = (Row(24, barber), Row(24, style), Row(24, seat));
-        (s["currenGuestLevelList"], s["currenCustomCutHairSpeedLevelList"], s["currenMoneyLevelList"]) = (Row(6, guest), Row(6, 0), Row(6, profit));
-        File.WriteAllText(run.PrefsFile, JsonSerializer.Serialize(new { floats = new Dictionary<string, float>(), strings = s }));
-    }
-
     static string Text(string shown) => shown.Split('"')[1];
 
     static double Num(string text) => double.Parse(text, CultureInfo.InvariantCulture);
@@ -48,7 +30,7 @@ public class ShopTests
     {
         using var run = new GameRun();
         // Barber level 2 (value 20) × (style level 1 + 1) × profit level 1 (multiplier 2) = 80 a cut.
-        Save(run, barber: 2, style: 1, profit: 1);
+        run.Save("BarberLevel=" + GameRun.List("2", "0", 24), "hairStyleLevel=" + GameRun.List("1", "0", 24), "currenMoneyLevelList=1,0,0,0,0,0");
         string t1 = Map0 + "/table/table1/tableRoot/", t2 = Map0 + "/table/table2/tableRoot/";
         string look = $"\nshow {t1}Barber1/priceTex\nshow MainTableUI/top/money\nshow {t1}Customer1/Client_01(Clone)";
         string o = run.Play("frames 900" + look + "\nshow MainTableUI/top/experenceBar\nframes 2100" + look
@@ -71,7 +53,7 @@ public class ShopTests
     public void Job11_TappingATableMakesItsBarberCutFaster()
     {
         using var run = new GameRun();
-        Save(run, seat: 3, guest: 9);
+        run.Save("seatLevel=" + GameRun.List("3", "0", 24), "currenGuestLevelList=9,0,0,0,0,0");
         double Earned(string every20) => Money(GameRun.Shown(run.Play("frames 300" + string.Concat(Enumerable.Repeat("\nframes 20" + every20, 150))
             + "\nshow MainTableUI/top/money"), "MainTableUI/top/money"));
         double slow = Earned(""), fast = Earned("\nclick " + Map0 + "/table/table1/ClickAddSpeed");
@@ -86,7 +68,7 @@ public class ShopTests
         string play = "frames 200" + string.Concat(Enumerable.Repeat("\nframes 10\nshow " + walker, 220)) + "\nshow " + book;
         (bool right, bool left, bool inShop, int booked) Watch(int guest)
         {
-            Save(run, guest: guest);
+            run.Save("currenGuestLevelList=" + guest + ",0,0,0,0,0");
             string o = run.Play(play);
             // The oldest walker on the street, every 10 frames (null while there is none).
             var seen = o.Split('\n').Where(l => l.Contains(walker)).Select(l => Regex.Match(l, @"pos=\(([^,]+), ([^)]+)\)"))
@@ -113,7 +95,7 @@ public class ShopTests
     public void Job18_TheThreeTracksFollowEachOtherByClipLength()
     {
         using var run = new GameRun();
-        Save(run);
+        run.Save();
         string mark = "\nshow MainTableUI/top/level";
         string o = run.Play("frames 2500" + mark + "\nframes 1800" + mark + "\nframes 1800" + mark + "\nframes 1800" + mark);
         List<string> tracks = Regex.Split(o, "MainTableUI/top/level: ")

@@ -1,7 +1,5 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text.Json;
 using Xunit;
 
 /// <summary>
@@ -16,28 +14,6 @@ public class UpgradeTests
     const string Panel = "UpgradePanelUI/";
     const string Gift = "PriceGiftPanelUI/";
 
-    static string List(string first, string rest, int n) => first + string.Concat(Enumerable.Repeat("," + rest, n - 1));
-
-    /// <summary>Writes a saved game (DBManager's keys): guide done, then the given key=value pairs.</summary>
-    static void Save(GameRun run, params string[] pairs)
-    {
-        var s = new Dictionary<string, string>
-        {
-            ["CurrentMoney"] = "0", ["CurrentExperence"] = "0", ["LevelNum"] = "0", ["MaxUnlockMapId"] = "0",
-            ["IsFinishNewPlayerGuide"] = "5", ["isGuidedScoreClose"] = "0", ["WatchVideoUnlockMapNum"] = "0",
-            ["timeD_value"] = "0", ["SettingIsMute"] = "False", ["isHasGuidedScore"] = "False", ["SpeedUpDuration"] = "60",
-            ["mapIsUnLock"] = List("True", "False", 6), ["tableIsUnLock"] = List("True", "False", 24),
-            ["BarberLevel"] = List("0", "0", 24), ["hairStyleLevel"] = List("0", "0", 24), ["seatLevel"] = List("0", "0", 24),
-            ["currenGuestLevelList"] = List("0", "0", 6), ["currenCustomCutHairSpeedLevelList"] = List("0", "0", 6),
-            ["currenMoneyLevelList"] = List("0", "0", 6),
-        };
-        foreach (string p in pairs)
-        {
-            s[p.Substring(0, p.IndexOf('='))] = p.Substring(p.IndexOf('=') + 1);
-        }
-        File.WriteAllText(run.PrefsFile, JsonSerializer.Serialize(new { floats = new Dictionary<string, float>(), strings = s }));
-    }
-
     static string Show(params string[] paths) => string.Concat(paths.Select(p => "\nshow " + p)) + "\n";
 
     /// <summary>Asserts the shown line of path: "active=... text=... interactable=..." and the rest.</summary>
@@ -51,7 +27,7 @@ public class UpgradeTests
     public void HudUpgradesBuyALevelUpToTheMax()
     {
         using var run = new GameRun();
-        Save(run, "CurrentMoney=6000000", "currenGuestLevelList=8,0,0,0,0,0", "currenMoneyLevelList=8,0,0,0,0,0");
+        run.Save("CurrentMoney=6000000", "currenGuestLevelList=8,0,0,0,0,0", "currenMoneyLevelList=8,0,0,0,0,0");
         string o = run.Play("frames 200\nclick " + Hud + "service\nclick " + Hud + "speed\nclick " + Hud + "profit\nframes 60"
             + Show(Hud + "service", Hud + "service/LV", Hud + "service/cost", Hud + "speed/LV", Hud + "speed/cost", Hud + "profit", Hud + "profit/LV", "MainTableUI/top/money"));
         Is(o, Hud + "service", "active=True interactable=False");
@@ -72,8 +48,8 @@ public class UpgradeTests
     public void UpgradeButtonsNeedTheMoneyAndALevelBelowTheTop(string money, string hud, string row, string barber, string on, string costs)
     {
         using var run = new GameRun();
-        Save(run, "CurrentMoney=" + money, "currenGuestLevelList=" + List(hud, "0", 6), "currenCustomCutHairSpeedLevelList=" + List(hud, "0", 6),
-            "currenMoneyLevelList=" + List(hud, "0", 6), "seatLevel=" + List(row, "0", 24), "hairStyleLevel=" + List(row, "0", 24), "BarberLevel=" + List(barber, "0", 24));
+        run.Save("CurrentMoney=" + money, "currenGuestLevelList=" + GameRun.List(hud, "0", 6), "currenCustomCutHairSpeedLevelList=" + GameRun.List(hud, "0", 6),
+            "currenMoneyLevelList=" + GameRun.List(hud, "0", 6), "seatLevel=" + GameRun.List(row, "0", 24), "hairStyleLevel=" + GameRun.List(row, "0", 24), "BarberLevel=" + GameRun.List(barber, "0", 24));
         string[] rows = { Hud + "service", Hud + "speed", Hud + "profit", Panel + "item1", Panel + "item2", Panel + "item3" };
         string[] buttons = rows.Select(r => r.StartsWith(Panel) ? r + "/Button" : r).ToArray();
         string[] costTexts = rows.Select(r => r + "/cost").ToArray();
@@ -87,7 +63,7 @@ public class UpgradeTests
     public void LevelButtonRaisesTheLevelAndPaysTheGift()
     {
         using var run = new GameRun();
-        Save(run, "LevelNum=3", "CurrentExperence=100000", "CurrentMoney=1000");
+        run.Save("LevelNum=3", "CurrentExperence=100000", "CurrentMoney=1000");
         // The video is not ready yet at frame 110: the claim button waits greyed; later it pays twice.
         string o = run.Play("frames 110\nclick MainTableUI/top/LevelBtn\nframes 1" + Show(Gift + "ClaimBtn", Gift + "ClaimBtn/loading", Map + "1/LockMap/VideoUnLockBtn/levelUnLockvedio")
             + "click " + Gift + "ClaimBtn\nframes 120" + Show(Gift + "ClaimBtn/loading") + "click " + Gift + "ClaimBtn\nframes 120"
@@ -102,7 +78,7 @@ public class UpgradeTests
         Is(o, "MainTableUI/top/level", "active=True text=\"5\"");
         Is(o, "MainTableUI/top/money", "active=True text=\"$9.1K\"");
 
-        Save(run, "LevelNum=3", "CurrentExperence=100000", "CurrentMoney=1000");
+        run.Save("LevelNum=3", "CurrentExperence=100000", "CurrentMoney=1000");
         o = run.Play("frames 200\nclick MainTableUI/top/LevelBtn\nframes 1\nclick " + Gift + "Exit\nframes 60" + Show("MainTableUI/top/money"));
         Is(o, "MainTableUI/top/money", "active=True text=\"$5.0K\"");
     }
@@ -111,7 +87,7 @@ public class UpgradeTests
     public void TableUpgradePanelBuysEachRow()
     {
         using var run = new GameRun();
-        Save(run, "CurrentMoney=10000");
+        run.Save("CurrentMoney=10000");
         string o = run.Play("frames 200\nclick " + Map + "0/table/table1/levelUp\nframes 1\nclick " + Panel + "item1/Button\nclick " + Panel + "item2/Button\nclick "
             + Panel + "item3/Button\nframes 60\nclick " + Panel + "item1/Button"
             + Show(Panel + "ItemIcon/title", Panel + "item1/level", Panel + "item1/cost", Panel + "item1/Button", Panel + "item2/itemPrice", Panel + "item2/level",
@@ -135,14 +111,14 @@ public class UpgradeTests
     {
         using var run = new GameRun();
         string t = Map + "0/table/table";
-        Save(run, "LevelNum=1", "CurrentMoney=2000");
+        run.Save("LevelNum=1", "CurrentMoney=2000");
         string o = run.Play("frames 200\nclick " + t + "2/levelUp" + Show(t + "2/levelUp", t + "2/levelUp/tips", t + "3/levelUp/tips", "MainTableUI/top/money"));
         Is(o, t + "2/levelUp/tips", "active=True text=\"$3.0K\"");
         Is(o, t + "3/levelUp/tips", "active=True text=\"Lv3\"");
         Is(o, t + "2/levelUp", "active=True interactable=False");
         Assert.Contains("click " + t + "2/levelUp: nothing", o);
 
-        Save(run, "LevelNum=1", "CurrentMoney=5000");
+        run.Save("LevelNum=1", "CurrentMoney=5000");
         o = run.Play("frames 200\nclick " + t + "2/levelUp\nframes 60" + Show("MainTableUI/top/money") + "frames 3000" + Show(t + "2/tableRoot/Barber1/priceTex"));
         Is(o, "MainTableUI/top/money", "active=True text=\"$2.0K\"");
         Is(o, t + "2/tableRoot/Barber1/priceTex", "active=True text=\"+15 \"");
@@ -153,14 +129,14 @@ public class UpgradeTests
     {
         using var run = new GameRun();
         string m = Map + "1/LockMap/";
-        Save(run, "LevelNum=5", "CurrentMoney=100000");
+        run.Save("LevelNum=5", "CurrentMoney=100000");
         string o = run.Play("frames 200\nclick " + m + "Button\nclick " + m + "VideoUnLockBtn\nframes 200\nclick " + m + "VideoUnLockBtn\nframes 200"
             + Show(m + "Button/levelUnLock") + "click " + m + "Button\nframes 60" + Show(Map + "1/LockMap"));
         Assert.Contains("click " + m + "Button: nothing", o);
         Is(o, m + "Button/levelUnLock", "active=True text=\"Free\"");
         Is(o, Map + "1/LockMap", "active=False");
 
-        Save(run, "LevelNum=5", "CurrentMoney=300000");
+        run.Save("LevelNum=5", "CurrentMoney=300000");
         o = run.Play("frames 200\nclick " + m + "Button\nframes 60" + Show(Map + "1/LockMap", "MainTableUI/top/money")
             + "frames 3000" + Show(Map + "1/table/table1/tableRoot/Barber1/priceTex"));
         Is(o, Map + "1/LockMap", "active=False");
@@ -178,7 +154,7 @@ public class UpgradeTests
     public void MapLockTextsFollowItsState(string state, string map, string text, string on, string video)
     {
         using var run = new GameRun();
-        Save(run, state.Split(';'));
+        run.Save(state.Split(';'));
         string m = Map + map + "/LockMap/";
         string o = run.Play("frames 200" + Show(m + "Button", m + "Button/levelUnLock", m + "VideoUnLockBtn/levelUnLockvedio"));
         Is(o, m + "Button/levelUnLock", "active=True text=\"" + text + "\"");
@@ -190,7 +166,7 @@ public class UpgradeTests
     public void MapUnderTheViewBecomesTheHudMap()
     {
         using var run = new GameRun();
-        Save(run, "CurrentMoney=5000", "MaxUnlockMapId=1", "mapIsUnLock=True,True,False,False,False,False", "currenGuestLevelList=0,2,0,0,0,0");
+        run.Save("CurrentMoney=5000", "MaxUnlockMapId=1", "mapIsUnLock=True,True,False,False,False,False", "currenGuestLevelList=0,2,0,0,0,0");
         string s = Show(Hud + "service", Hud + "service/LV", Hud + "service/cost", Hud + "service/lock");
         string o = run.Play("frames 200" + s + "drag " + View + " 3000\nframes 31" + s + "drag " + View + " -6000\nframes 31" + s);
         Is(o, Hud + "service/LV", "active=True text=\"/4.2s\"", 0);
