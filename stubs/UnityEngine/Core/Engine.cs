@@ -163,20 +163,12 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in s_Coroutines)
-            {
-                if (co.m_Owner == owner && (routine == null || co.m_Routine == routine)) co.m_Stopped = true;
-            }
-        }
-
         private static void RunCoroutines(bool endOfFrame)
         {
             foreach (Coroutine co in s_Coroutines.ToArray())
             {
                 if (co.m_Done) continue;
-                if (co.m_Stopped || co.m_Owner.m_Destroyed || !co.m_Owner.gameObject.activeInHierarchy)
+                if (co.m_Owner.m_Destroyed || !co.m_Owner.gameObject.activeInHierarchy)
                 {
                     co.m_Done = true;
                     continue;
@@ -268,7 +260,6 @@ namespace UnityEngine
         internal int m_StartFrame;
         internal float m_ResumeTime;
         internal bool m_Done;
-        internal bool m_Stopped;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {

@@ -38,7 +38,6 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage { get; } = Setting("UNITY_SYSTEM_LANGUAGE", SystemLanguage.English);
         public static NetworkReachability internetReachability { get; } = Setting("UNITY_INTERNET_REACHABILITY", NetworkReachability.ReachableViaLocalAreaNetwork);
         public static string identifier { get { return "com.example.barbershop"; } }
-        public static string version { get { return "1.0"; } }
 
         private static T Setting<T>(string name, T defaultValue) where T : struct
         {
@@ -50,21 +49,11 @@ namespace UnityEngine
         {
             Console.WriteLine("Application.OpenURL: " + url);
         }
-
-        public static void Quit()
-        {
-            Console.WriteLine("Application.Quit");
-        }
     }
 
     public static class Debug
     {
         public static void Log(object message)
-        {
-            Console.WriteLine(message);
-        }
-
-        public static void LogWarning(object message)
         {
             Console.WriteLine(message);
         }

@@ -257,21 +257,6 @@ namespace UnityEngine
         {
             return EngineHost.StartCoroutine(this, routine);
         }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) routine.m_Stopped = true;
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            EngineHost.StopCoroutines(this, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            EngineHost.StopCoroutines(this, null);
-        }
     }
 
     // Instantiate's copy: the hierarchy, its components and their field values, with references

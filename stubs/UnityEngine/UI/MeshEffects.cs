@@ -59,7 +59,6 @@ namespace UnityEngine.UI
     {
         public Vector3 position;
         public Color32 color;
-        public Vector2 uv0;
         public Vector2 uv1;
     }
 
