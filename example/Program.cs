@@ -49,6 +49,7 @@ public static class Program
         GameObject root = new GameObject("GameController");
         root.SetActive(false);
         GameController controller = root.AddComponent<GameController>();
+        controller.EditorTest = Environment.GetEnvironmentVariable("GAME_EDITOR_TEST") == "1";
         root.AddComponent<Purchaser>();
         root.AddComponent<AudioSource>();
         root.AddComponent<WebRequestMonitor>();

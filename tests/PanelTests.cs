@@ -28,6 +28,11 @@ public class PanelTests
         Assert.EndsWith("pos=(-34, 0)", GameRun.Shown(o, Knob, 1));
         Assert.Contains("\"GlobalVolume\":1,\"GlobalBGM\":1,\"GlobalSound\":1", File.ReadAllText(run.PrefsFile));
         Assert.Equal("", run.Errors);
+        // With the Inspector test switch on, opening the settings gives the test money and levels.
+        using var test = new GameRun("GAME_EDITOR_TEST=1");
+        test.Save("CurrentMoney=100");
+        test.Play("frames 150\nclick MainTableUI/top/setting\nframes 5\npause");
+        Assert.Contains("\"CurrentMoney\":\"999900\",\"CurrentExperence\":\"0\",\"LevelNum\":\"5\"", File.ReadAllText(test.PrefsFile));
     }
 
     [Fact]
