@@ -66,37 +66,28 @@ namespace UnityEngine
         // An existing child by path, else a blank placeholder child for each missing segment.
         public Transform Find(string n)
         {
+            return Walk(n, true);
+        }
+
+        internal Transform FindExisting(string n)
+        {
+            return Walk(n, false);
+        }
+
+        private Transform Walk(string n, bool makePlaceholders)
+        {
             Transform t = this;
             foreach (string part in n.Split('/'))
             {
-                Transform next = null;
-                foreach (Transform child in t.m_Children)
-                {
-                    if (child.gameObject.m_Name == part) { next = child; break; }
-                }
+                Transform next = t.m_Children.Find(child => child.gameObject.m_Name == part);
                 if (next == null)
                 {
+                    if (!makePlaceholders) return null;
                     GameObject go = new GameObject(part, true, t.gameObject.m_Template);
                     go.transform.m_Parent = t;
                     t.m_Children.Add(go.transform);
                     next = go.transform;
                 }
-                t = next;
-            }
-            return t;
-        }
-
-        internal Transform FindExisting(string n)
-        {
-            Transform t = this;
-            foreach (string part in n.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform child in t.m_Children)
-                {
-                    if (child.gameObject.m_Name == part) { next = child; break; }
-                }
-                if (next == null) return null;
                 t = next;
             }
             return t;
