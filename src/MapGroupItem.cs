@@ -743,6 +743,7 @@ public class MapGroupItem : MonoBehaviour
         PoolManager._ins.CreateNewTypePool("Customer" + _mapId, customer, 16, Vector3.left * 5000.0f);
         GameController._instance.m_MapRoot.mMapGroupItemList[_mapId].mineBarberCtrlList[0].UnlockNewTable();
         mineBarberCtrlList[0].loopBarberCutAction();
+        CheckVipCustomer();
 
         GameController._instance.m_MapRoot.UnLockNextMapState();
     }
@@ -1153,7 +1154,7 @@ public class MapGroupItem : MonoBehaviour
 
                     LevelUpTurnGreenBtn(i);
                     BigInteger Cost = GameDataUtils.barberLevelUnLockInfoList[_mapId][i].UnLockCost;
-                    if (GameDataUtils.CurrentMoney > Cost)
+                    if (GameDataUtils.CurrentMoney >= Cost)
                     {
                         UnlockCostGreen(i, GameDataUtils.getUnitOnePointString(Cost));
                     }

@@ -13,6 +13,7 @@ public class UpgradeTests
     const string Map = View + "/Viewport/Content/MapGroupItem";
     const string Panel = "UpgradePanelUI/";
     const string Gift = "PriceGiftPanelUI/";
+    const string Vip = "MainTableUI/top/BuffRoot/BuffBtnRoot/VipTipBtn";
 
     static string Show(params string[] paths) => string.Concat(paths.Select(p => "\nshow " + p)) + "\n";
 
@@ -118,9 +119,10 @@ public class UpgradeTests
         Is(o, t + "2/levelUp", "active=True interactable=False");
         Assert.Contains("click " + t + "2/levelUp: nothing", o);
 
-        run.Save("LevelNum=1", "CurrentMoney=5000");
-        o = run.Play("frames 200\nclick " + t + "2/levelUp\nframes 60" + Show("MainTableUI/top/money") + "frames 3000" + Show(t + "2/tableRoot/Barber1/priceTex"));
-        Is(o, "MainTableUI/top/money", "active=True text=\"$2.0K\"");
+        run.Save("LevelNum=1", "CurrentMoney=3000"); // exactly the price
+        o = run.Play("frames 200" + Show(t + "2/levelUp") + "click " + t + "2/levelUp\nframes 3000" + Show("MainTableUI/top/money", t + "2/tableRoot/Barber1/priceTex"));
+        Is(o, t + "2/levelUp", "active=True interactable=True");
+        Is(o, "MainTableUI/top/money", "active=True text=\"$120.0 \""); // paid, then cuts since
         Is(o, t + "2/tableRoot/Barber1/priceTex", "active=True text=\"+15 \"");
     }
 
@@ -138,10 +140,14 @@ public class UpgradeTests
 
         run.Save("LevelNum=5", "CurrentMoney=300000");
         o = run.Play("frames 200\nclick " + m + "Button\nframes 60" + Show(Map + "1/LockMap", "MainTableUI/top/money")
-            + "frames 3000" + Show(Map + "1/table/table1/tableRoot/Barber1/priceTex"));
+            + "frames 3000" + Show(Map + "1/table/table1/tableRoot/Barber1/priceTex") + "frames 2800\nclick " + Vip + "\nframes 60" + Show("VideoTipsWindows/faster", "MainTableUI/top/money")
+            + "click VideoTipsWindows/ClaimBtn\nframes 120" + Show("MainTableUI/top/money"));
         Is(o, Map + "1/LockMap", "active=False");
-        Is(o, "MainTableUI/top/money", "active=True text=\"$100.0K\"");
+        Is(o, "MainTableUI/top/money", "active=True text=\"$100.0K\"", 0);
         Is(o, Map + "1/table/table1/tableRoot/Barber1/priceTex", "active=True text=\"+150 \"");
+        // The new map's VIPs start with it: one comes by vipShowTime and pays ten of its cuts.
+        Is(o, "VideoTipsWindows/faster", "active=True text=\"VIP Customer\"");
+        Is(o, "MainTableUI/top/money", "active=True text=\"$103.5K\"");
     }
 
     [Theory]

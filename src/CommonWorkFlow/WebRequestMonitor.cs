@@ -88,7 +88,6 @@ namespace CommonWorkFlow
                     if (webString != null && webString != string.Empty)
                     {
                         System.Globalization.DateTimeFormatInfo dtinfo = new System.Globalization.DateTimeFormatInfo();
-                        dtinfo.ShortDatePattern = "EEE, d MMM yyyy HH:mm:ss 'GMT'";
                         // A GMT-suffixed string parses to local time and ToUniversalTime turns it
                         // back. An unparseable header throws, and Error is not called.
                         dt = Convert.ToDateTime(webString, dtinfo);
@@ -116,7 +115,6 @@ namespace CommonWorkFlow
                     if (webString != null && webString != string.Empty)
                     {
                         System.Globalization.DateTimeFormatInfo dtinfo = new System.Globalization.DateTimeFormatInfo();
-                        dtinfo.ShortDatePattern = "EEE, d MMM yyyy HH:mm:ss 'GMT'";
                         dt = Convert.ToDateTime(webString, dtinfo);
                         DateTime result = dt.ToUniversalTime();
                         if (finishWebRequset != null)
