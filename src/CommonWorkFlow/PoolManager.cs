@@ -60,12 +60,12 @@ namespace CommonWorkFlow
 
 		private DataNode InstanceDataNodeInType(string type)
 		{
-			// The new object has no parent yet, so localPosition here is its world position, and
-			// SetParent keeps that world pose.
+			// SetParent keeps the local pose, so a new node sits where a returned one does: at
+			// _vecPos relative to the pool's object.
 			Transform transform = UnityEngine.Object.Instantiate<GameObject>(this._mNodePrefabs[type]).transform;
 			transform.localScale = Vector3.one;
 			transform.localPosition = this._mDipachDir[type]._vecPos;
-			transform.SetParent(this._worldTranParent);
+			transform.SetParent(this._worldTranParent, false);
 			return new DataNode
 			{
 				_objTran = transform
@@ -80,7 +80,7 @@ namespace CommonWorkFlow
 		{
 			if (this._mDipachDir.ContainsKey(type))
 			{
-				if (!_node._objTran.parent.Equals(this._worldTranParent))
+				if (_node._objTran.parent != this._worldTranParent)
 				{
 					_node._objTran.SetParent(this._worldTranParent);
 				}
@@ -111,6 +111,8 @@ namespace CommonWorkFlow
 					result = this.InstanceDataNodeInType(type);
 				}
 				this._mDipachDir[type]._currentEntitysInWorld.Add(result);
+				// A node returned and handed out again in the same frame is no longer removed in LateUpdate.
+				this._mDipachDir[type]._tempRemoveAble.Remove(result);
 			}
 			return result;
 		}

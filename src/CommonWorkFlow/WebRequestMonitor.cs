@@ -27,10 +27,11 @@ namespace CommonWorkFlow
         /// </summary>
         private IEnumerator WebRequset(string http, Callback netCb, Callback netCbError)
         {
-            // The success callbacks read headers from this shared field, so it must still hold
-            // this request when they run.
-            _webRequest = UnityWebRequest.Get(http);
-            yield return _webRequest.SendWebRequest();
+            // Each request waits in its own local; the shared field, which the success callbacks
+            // read, is pointed at it only when it has finished.
+            UnityWebRequest webRequest = UnityWebRequest.Get(http);
+            yield return webRequest.SendWebRequest();
+            _webRequest = webRequest;
 
             // Only transport failures go to netCbError. An HTTP error status still takes the
             // success path.
@@ -49,6 +50,7 @@ namespace CommonWorkFlow
                 }
                 Debug.LogError("----------- 请求出错网络超时 系统错误 ---------------");
             }
+            webRequest.Dispose();
         }
         /// <summary>
         /// 基本请求体 
@@ -91,8 +93,8 @@ namespace CommonWorkFlow
                         // A GMT-suffixed string parses to local time and ToUniversalTime turns it
                         // back. An unparseable header throws, and Error is not called.
                         dt = Convert.ToDateTime(webString, dtinfo);
-                        // "h" is 12-hour with no AM/PM marker, so 14:05:09 ends in "2/5/9".
-                        string result = dt.ToUniversalTime().ToString("yyyy/M/d/h/m/s");
+                        // "H" is the 24-hour clock, so 14:05:09 ends in "14/5/9".
+                        string result = dt.ToUniversalTime().ToString("yyyy/M/d/H/m/s");
                         if (finishWebRequset != null)
                         {
                             finishWebRequset(result);

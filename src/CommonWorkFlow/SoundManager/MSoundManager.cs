@@ -11,8 +11,7 @@ namespace CommonWorkFlow.SoundManager
 	public class MSoundManager : MonoBehaviour
 	{
 		/// <summary>
-		/// The table is static and Add throws on a repeated key. So this may run only once per
-		/// process, and no clip in the sound folder may be named BGM00, BGM01 or BGM02.
+		/// The table is static; a second run (the scene loaded again) sets the same keys anew.
 		/// </summary>
 		private void Awake()
 		{
@@ -26,7 +25,7 @@ namespace CommonWorkFlow.SoundManager
 		{
 			MSoundManager.SoundDemoAudioData item = default(MSoundManager.SoundDemoAudioData);
 			item.audioclip = _dataAudioClip;
-			MSoundManager.soundDemoAudioDatas.Add(_strID, item);
+			MSoundManager.soundDemoAudioDatas[_strID] = item;
 		}
 
 		public static void AddAllSoundDemoAudioData()
@@ -36,7 +35,7 @@ namespace CommonWorkFlow.SoundManager
 			{
 				MSoundManager.SoundDemoAudioData item = default(MSoundManager.SoundDemoAudioData);
 				item.audioclip = array[i];
-				MSoundManager.soundDemoAudioDatas.Add(array[i].name, item);
+				MSoundManager.soundDemoAudioDatas[array[i].name] = item;
 			}
 		}
 

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         private string m_Url;
         private HttpResponseMessage m_Response;
@@ -52,6 +52,11 @@ namespace UnityEngine.Networking
             if (m_Response != null && (m_Response.Headers.TryGetValues(name, out values) || m_Response.Content.Headers.TryGetValues(name, out values)))
                 return string.Join(", ", values);
             return null;
+        }
+
+        public void Dispose()
+        {
+            m_Response?.Dispose();
         }
     }
 
