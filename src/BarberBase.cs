@@ -186,6 +186,10 @@ public class BarberBase : MonoBehaviour
         lockSprite = PPTextureManage.getInstance().LoadAtlasSprite(EnumUtils.GetTexturePackPath(TexturePackPath.HairCutMainPack), "unlockpos");
         CommonFlowEventMonitor._ins.AddDBKeyEventListener("EventAnimationFrash", EventAnimationFrash);
     }
+    void OnDestroy()
+    {
+        CommonFlowEventMonitor._ins.RemoveDBEventListener("EventAnimationFrash", EventAnimationFrash);
+    }
     void Start()
     {
         // Puts the animator object first among its siblings so the other children under

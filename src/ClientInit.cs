@@ -118,8 +118,7 @@ public class ClientInit : MonoBehaviour
         int count = GameDataUtils.SkinClothesColorInfoList[womanIndex].Count;
         PeopleSkinClothesColorInfo t = new PeopleSkinClothesColorInfo();
         t = GameDataUtils.SkinClothesColorInfoList[womanIndex][UnityEngine.Random.Range(0, count)];
-        // Only woman outfits show and colour the lace and skirt. The other outfits change their
-        // visibility but do not recolour them.
+        // Only woman outfits show and colour the lace; the neutral outfit colours its pants too.
         LaceImage.gameObject.SetActive(true);
         LaceImage.color = t.decorateColorStr;
         PantsSkirtImage.gameObject.SetActive(true);
@@ -147,6 +146,7 @@ public class ClientInit : MonoBehaviour
         {
             PantsSkirtImage.gameObject.SetActive(true);
         }
+        PantsSkirtImage.color = t.pantsAndSkirtColorStr;
 
         changeColor(t);
     }

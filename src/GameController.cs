@@ -640,14 +640,13 @@ public class GameController : MonoBehaviour
         }
         //离线时间
         long costTime = nowTime - lastTime;
-        // The raw offline seconds are stored before the cap below, and buff timers are reduced by
-        // them whether or not the panel shows.
+        // The raw offline seconds are stored before the cap below; buff timers are reduced by
+        // them only where the exit time is refreshed, so no span is taken off twice.
         GameDataUtils.timeD_value = costTime;
-
-        m_MapRoot.ReduceAllBuffTime();
 
         if (!SDKSupervisorDemo._ins.ADSPlaying && !GameDataUtils.isShowStop && !GameDataUtils.IsinGuidance && !GameDataUtils.isShowGuidedScore)
         {
+            m_MapRoot.ReduceAllBuffTime();
             // Offline time counts for at most 7200 seconds: 5 hours away stores 7200.
             if (GameDataUtils.timeD_value >= 7200)
             {

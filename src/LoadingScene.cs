@@ -68,6 +68,7 @@ public class LoadingScene : MonoBehaviour
                 SetLoadingPercentage(displayProgress);
                 yield return new WaitForEndOfFrame();
             }
+            yield return null;
         }
         toProgress = 100;
         while (displayProgress < toProgress)

@@ -38,6 +38,7 @@ public class MainTableUI : BaseView
     Text customerCutHairCost;
     Text moneyCost;
     int _mapId;
+    int _bookMapId;
     /// <summary>
     /// Each upgrade track has 10 levels, indices 0 to 9. Buying is allowed only while the index is
     /// below 9, so index 9 shows as max level.
@@ -220,12 +221,12 @@ public class MainTableUI : BaseView
         GameController._instance.m_MapRoot.CameraMoveToVipMapPos(() =>
         {
             GameController._instance.OpenVedioTipsPanel(GameDataUtils.MaxUnlockMapId,2);
-        }, _mapId);
+        }, _bookMapId);
     }
 
     public void ShowBookSeatBuffBtn(string keyName, CEventObj CEventObj)
     {
-        _mapId = CEventObj.MapId;
+        _bookMapId = CEventObj.MapId;
         SetgameObjSetActive(BookAddCustomBuffBtn.gameObject, true);
         BookAddCustomBuffBtn.interactable = true;
         _bookBuffAnimation.Play("AddSpeedBuff_Scale");
@@ -259,9 +260,9 @@ public class MainTableUI : BaseView
             // already non-interactable.
             CEventMonitor<CEventObj>.DisPatchEvent("CloseBookBuffBtnEvent", null);
 
-            // _mapId is the area captured when the booking button was opened, not necessarily the
-            // area currently on screen.
-            GameController._instance.m_MapRoot.mMapGroupItemList[_mapId].CloseBookBuffBtnEvent();
+            // _bookMapId is the area captured when the booking button was opened, not necessarily
+            // the area currently on screen.
+            GameController._instance.m_MapRoot.mMapGroupItemList[_bookMapId].CloseBookBuffBtnEvent();
             return;
         }
         GameController._instance.mLogicScheduler.Schedule(() =>
@@ -324,10 +325,9 @@ public class MainTableUI : BaseView
                 break;
         }
         btn.interactable = false;
-        // This schedule has no key, so it cannot be cancelled. If the same button is reopened
-        // within that second, it still gets hidden.
+        // A button reopened within that second is interactable again and stays shown.
         GameController._instance.mLogicScheduler.Schedule(() => {
-            SetgameObjSetActive(btn.gameObject, false);
+            SetgameObjSetActive(btn.gameObject, btn.interactable);
         }, 1);
     }
 
@@ -602,7 +602,7 @@ public class MainTableUI : BaseView
         if(SDKSupervisorDemo._ins.IsShowBT())
         {
             GameDataUtils.CurrentMoney *= BigInteger.Parse("9999");
-            GameDataUtils.LevelNum += 5;
+            GameDataUtils.LevelNum = Mathf.Min(GameDataUtils.LevelNum + 5, GameDataUtils.levelCost.Count - 1);
             for (int i = 1; i < GameDataUtils.MapUnLockInfoList.Count; i++)
             {
                 GameController._instance.m_MapRoot.mMapGroupItemList[i].CheckUnLockButton();

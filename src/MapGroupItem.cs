@@ -691,9 +691,9 @@ public class MapGroupItem : MonoBehaviour
     /// </summary>
     public void ClickUnlockMap()
     {
-        // Two watched videos are enough for a free unlock here, even though the button can show a
-        // target of 3. The counter is shared by all maps and is reset on use.
-        if (GameDataUtils.WatchVideoUnlockMapNum >= 2)
+        // The shown video target (2, or 3 a level early) makes the unlock free. The counter is
+        // shared by all maps and is reset on use.
+        if (GameDataUtils.WatchVideoUnlockMapNum >= videoTotalNum)
         {
             GameDataUtils.WatchVideoUnlockMapNum = 0;
             UnlockMap();
@@ -1266,6 +1266,7 @@ public class MapGroupItem : MonoBehaviour
     {
         if (isPlay || !GameDataUtils.mapIsUnLock[_mapId])
             return;
+        isPlay = true;
 
         // The popup restarts from its stored base position each time, so repeated plays do not
         // drift upward; endPos is 50 units above that base.

@@ -139,7 +139,7 @@ public class MapRoot:MonoBehaviour
 			this.mapHeight = this.MapGroupItemList[0].transform.GetComponent<RectTransform>().sizeDelta.y;
 			// Four fifths of one map's height, e.g. a height of 3000 gives 2400.
 			this.fixHeight = this.mapHeight / 5f * 4f;
-			MSoundManager.PlayMusic("BGM0" + (this.currentMusicPlayIndex + 1f), 1f, false);
+			MSoundManager.PlayMusic("BGM0" + (this.currentMusicPlayIndex += 1f), 1f, false);
 			// Starts the five-second music check loop.
 			this.LoopCheckMusicPlay();
 		}

@@ -54,9 +54,8 @@ public class PriceGiftPanelUI : CommonWorkFlow.UIBase.BaseView
 
         ceObj.afterMoney = GameDataUtils.CurrentMoney;
         CommonWorkFlow.CommonFlowEventMonitor._ins.DispatchDBEvent("SetMainTableUIMoney", ceObj);
-        // Closes the panel directly rather than through ClosePlane, so the
-        // "loopCheckOutlineoffAdsBtnPriceGiftPanel" poll is not unscheduled here.
-        CommonWorkFlow.UIBase.PanelManager.instance.CloseCurrentPanel();
+        // ClosePlane also stops the "loopCheckOutlineoffAdsBtnPriceGiftPanel" poll.
+        ClosePlane();
     }
     /// <summary>
     /// 领取双倍的时候

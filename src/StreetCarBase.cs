@@ -60,7 +60,7 @@ public class StreetCarBase : MonoBehaviour
         agency.OnCompented = () =>
         {
             transform.localPosition = initPos;
-            agency.EnQueueAndRemoveAgent(_dataNode, "StreetCar");
+            agency.EnQueueAndRemoveAgent(_dataNode, "StreetCar" + _mapid);
         };
         agency.SetNextTarget(targetPos, MovingSpeed);
     }

@@ -165,20 +165,18 @@ public class UpgradePanelUI : BaseView
 
     public void SeatLevelUpUIInfo(int tableId, int mapId)
     {
-        // The number of seat levels for this station is also used as the stride of the flat
-        // seatLevel array.
         seatNum = GameDataUtils.seatLevelInfoList[mapId][tableId].Count;
         _tableId = tableId;
-        // Flat index is table + map * stride. For example, with 4 levels, map 1 and table 2 give
+        // Flat index is table + map * 4, four tables a map. For example, map 1 and table 2 give
         // index 6.
-        int seatLevel = GameDataUtils.seatLevel[_tableId + mapId * seatNum];
+        int seatLevel = GameDataUtils.seatLevel[_tableId + mapId * 4];
         BigInteger seatLvupCost = GameDataUtils.seatLevelInfoList[_mapId][tableId][seatLevel].lvUpCost;
 
         
         seatValue.text = GameDataUtils.seatLevelInfoList[_mapId][tableId][seatLevel].seatNum.ToString();
         // Levels are stored from zero and shown from one. For example, stored level 2 of 4 shows
         // "3/4".
-        seatLevelNum.text = (GameDataUtils.seatLevel[_tableId + mapId * seatNum] + 1) + "/" + seatNum;
+        seatLevelNum.text = (GameDataUtils.seatLevel[_tableId + mapId * 4] + 1) + "/" + seatNum;
         upgradeCost.text = "$" + GameDataUtils.getUnitOnePointString(seatLvupCost);
         CheckSeatButtonStage(seatLvupCost, seatLevel);
     }
@@ -214,7 +212,7 @@ public class UpgradePanelUI : BaseView
     {
         // Money and the level are checked again on click, because they can change during the 0.5
         // second wait between refreshes.
-        int seatLevel = GameDataUtils.seatLevel[_tableId + _mapId * seatNum];
+        int seatLevel = GameDataUtils.seatLevel[_tableId + _mapId * 4];
         BigInteger seatLvUpCost = GameDataUtils.seatLevelInfoList[_mapId][_tableId][seatLevel].lvUpCost;
         if (GameDataUtils.CurrentMoney >= seatLvUpCost && seatLevel < seatNum - 1)
         {
@@ -259,7 +257,7 @@ public class UpgradePanelUI : BaseView
         BigInteger barberLvUpCost = GameDataUtils.barberLevelInfoList[_mapId][tableId][barberLevel].lvUpCost;
         // The shown barber value is scaled by the hairstyle level counted from one. For example, a
         // base value of 100 at hairstyle level 2 shows 300.
-        int l = GameDataUtils.hairStyleLevel[_tableId + _mapId * (GameDataUtils.styleLevelInfoList[mapId][tableId].Count)] + 1;
+        int l = GameDataUtils.hairStyleLevel[_tableId + _mapId * 4] + 1;
         barberValue.text =
             GameDataUtils.getUnitOnePointString(GameDataUtils.barberLevelInfoList[_mapId][tableId][barberLevel].value *
                                                           l);
@@ -324,9 +322,8 @@ public class UpgradePanelUI : BaseView
             }
         }
 
-        // Runs after either branch, so the button state follows the level and cost read before
-        // this click; the redraw in the success branch has already used the new values.
-        CheckbarberStage(barberLvUpCost, barberLevelId);
+        // Runs after either branch, so the button state follows the level and cost after this click.
+        BarberLevelUIInfo(_tableId, _mapId);
     }
 
     private int hairStyleLevelCount;
@@ -338,8 +335,7 @@ public class UpgradePanelUI : BaseView
 
         hairStyleLevelCount = GameDataUtils.styleLevelInfoList[mapId][tableId].Count;
 
-        // The number of hairstyle levels is used as the stride for reading this array.
-        int hairStyleLevel = GameDataUtils.hairStyleLevel[_tableId + _mapId * (hairStyleLevelCount)];
+        int hairStyleLevel = GameDataUtils.hairStyleLevel[_tableId + _mapId * 4];
         BigInteger hairStyleLvupCost = GameDataUtils.styleLevelInfoList[mapId][tableId][hairStyleLevel].lvUpCost;
         
         hairStyleValue.text = "x" + GameDataUtils.styleLevelInfoList[_mapId][tableId][hairStyleLevel].ratio;
@@ -378,7 +374,7 @@ public class UpgradePanelUI : BaseView
     public void HairStyleLevelUp()
     {
         _hairstyleAnimation.Play();
-        int styleLevelId = GameDataUtils.hairStyleLevel[_tableId + _mapId * (hairStyleLevelCount)];
+        int styleLevelId = GameDataUtils.hairStyleLevel[_tableId + _mapId * 4];
         BigInteger styleLvUpCost = GameDataUtils.styleLevelInfoList[_mapId][_tableId][styleLevelId].lvUpCost;
         if (GameDataUtils.CurrentMoney >= styleLvUpCost && styleLevelId < hairStyleLevelCount - 1)
         {
@@ -401,7 +397,7 @@ public class UpgradePanelUI : BaseView
             }
         }
 
-        checkStyleStage(styleLvUpCost, styleLevelId);
+        HairStyleUIInfo(_tableId, _mapId);
     }
 
 

@@ -242,8 +242,7 @@ public class VideoTipsWindows : BaseView
             }
             else
             {
-                // The free booking sends ceObj without setting MapId, so it holds whatever value
-                // was stored last.
+                ceObj.MapId = _mapid;
                 CEventMonitor<CEventObj>.DisPatchEvent("ClickBookBuffBtnAddCustomer", ceObj);
             }
 

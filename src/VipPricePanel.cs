@@ -48,8 +48,6 @@ public class VipPricePanel : BaseView
     public void ExitPanel()
     {
         ClosePlane();
-        // Only the exit button clears the VIP panel flag; the claim button closes the panel
-        // without clearing it.
         GameController._instance.IsOpenVipGetPricePanel = false;
     }
 
@@ -57,6 +55,7 @@ public class VipPricePanel : BaseView
     private void OnClickClaimBtn()
     {
         ClosePlane();
+        GameController._instance.IsOpenVipGetPricePanel = false;
     }
 
 

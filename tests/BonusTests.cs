@@ -109,6 +109,18 @@ public class BonusTests
         Assert.Contains("active=False", GameRun.Shown(o, Btns + "/BookAddCustomBuffBtn", 0)); // nothing offered yet
         Assert.Contains("active=True interactable=True", GameRun.Shown(o, Btns + "/BookAddCustomBuffBtn", 1));
         Has(o, Btns + "/BookAddCustomBuffBtn", "active=False");
+
+        // Offered on the top map (1) while map 0 is on screen: the HUD still buys map 0's levels,
+        // and the offer's end closes map 1's book seat.
+        run.Save("CurrentMoney=5000", "MaxUnlockMapId=1", "mapIsUnLock=True,True,False,False,False,False",
+            "tableIsUnLock=True,False,False,False,True" + Rep(",False", 19), "currenGuestLevelList=0,2,0,0,0,0");
+        string map1 = Map.Replace("Item0", "Item1") + "/BookSeat/desk/Bubble";
+        o = run.Play("frames 200\ndrag GameController/MapRoot/MapRroup/CyttingMapsScrollGroup 3000\nframes 1520\nshow " + Btns + "/BookAddCustomBuffBtn\n" +
+            "click MainTableUI/mainButton/service\nframes 40\nshow MainTableUI/mainButton/service/LV\nframes 2400\nshow " + Btns + "/BookAddCustomBuffBtn\nshow " + map1);
+        Assert.Contains("active=True interactable=True", GameRun.Shown(o, Btns + "/BookAddCustomBuffBtn", 0));
+        Has(o, "MainTableUI/mainButton/service/LV", "text=\"/4.6s\"");
+        Has(o, Btns + "/BookAddCustomBuffBtn", "active=False");
+        Has(o, map1, "active=False");
     }
 
     [Fact]

@@ -100,8 +100,8 @@ public class ShopTests
         string o = run.Play("frames 2500" + mark + "\nframes 1800" + mark + "\nframes 1800" + mark + "\nframes 1800" + mark);
         List<string> tracks = Regex.Split(o, "MainTableUI/top/level: ")
             .Select(part => string.Join(" ", Regex.Matches(part, @"EazySoundManager: music (\w+)").Select(m => m.Groups[1].Value))).ToList();
-        Assert.StartsWith("Bgm02", tracks[0]);
-        Assert.Equal(new[] { "Bgm03", "Bgm01", "Bgm02" }, tracks.Skip(1).Take(3));
+        Assert.Equal("Bgm02 Bgm03", tracks[0]); // the first track plays once and is timed by its own length
+        Assert.Equal(new[] { "Bgm01", "Bgm02", "Bgm03" }, tracks.Skip(1).Take(3));
     }
 }
 
@@ -292,6 +292,10 @@ public class ShopRuleTests
             Assert.Equal((1, 2), (queue._tempOverallEntitys.Count, queue._currentEntitysInWorld.Count));
             Assert.Same(out3[0]._objTran, pool.DequeueInProducts("g2.walkers")._objTran);
 
+            out3[2]._objTran.SetParent(null); // moved to the scene root while out
+            pool.EnQueueProductToPool("g2.walkers", out3[2]);
+            Assert.Same(pool.transform, out3[2]._objTran.parent);
+
             Assert.Null(pool.DequeueInProducts("g2.none")._objTran);
             pool.EnQueueProductToPool("g2.none", out3[1]);
         }
@@ -313,5 +317,8 @@ public class ShopRuleTests
         MSoundManager.OpenAllSound();
         Assert.True(MSoundManager.isAllVolumeOn());
         Assert.Contains("g2.no_such_sound", Logged(() => MSoundManager.PlaySound("g2.no_such_sound")));
+        // The scene that holds the sound manager loaded a second time sets its tracks up again.
+        Assert.Equal("", Logged(() => new GameObject("g2.sound").AddComponent<MSoundManager>()));
+        Assert.Equal("", Logged(() => new GameObject("g2.sound").AddComponent<MSoundManager>()));
     }
 }
