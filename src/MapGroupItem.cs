@@ -119,9 +119,9 @@ public class MapGroupItem : MonoBehaviour
     private int CurCheckTableIndex = 3;
     private Vector2 endPos;
     private bool isPlay;
-    private float _TempDelayTime = 0f;
+    private float _GuestDelayTime = 0f;
     private float CurrBookSpeedUpTimes = 0f;
-    private int temptableindex = 0;
+    private int globalTableIndex = 0;
     private bool isLocktable = false;
     private int clickCount = 0;//点击银箱次数
     private int CountClickBookTime = 0;//购买桌位，点击数据
@@ -487,10 +487,10 @@ public class MapGroupItem : MonoBehaviour
     {
 
         dataNode = PoolManager._ins.DequeueInProducts(StreetCarPoolName);
-        StreetCarBase people = dataNode._objTran.GetComponent<StreetCarBase>();
+        StreetCarBase car = dataNode._objTran.GetComponent<StreetCarBase>();
 
-        people.InitTransform(StreetCarRoot, dataNode, _mapId);
-        return people;
+        car.InitTransform(StreetCarRoot, dataNode, _mapId);
+        return car;
     }
     public void OpenVipCar()
     {
@@ -511,10 +511,10 @@ public class MapGroupItem : MonoBehaviour
 
         InitVip(people);
         people.InitVipCustomerTransform(_mapId);
-        people.VipCustomerWalk(new Callback(() =>
+        people.VipCustomerWalk(() =>
         {
             VipCustomerSit();
-        }));
+        });
 
     }
     public void InitVip(StreetPeopleBase people)
@@ -528,7 +528,7 @@ public class MapGroupItem : MonoBehaviour
     public void VipCustomerLeave()
     {
         SetgameObjSetActive(VipBubbleRoot.gameObject, false);
-        people.VipCustomerWalkToSafa(false, new Callback(() => { _isFinish = true; }));
+        people.VipCustomerWalkToSafa(false, () => { _isFinish = true; });
     }
 
     /// <summary>
@@ -749,10 +749,10 @@ public class MapGroupItem : MonoBehaviour
     }
     public void AddNewPool(int mapId)
     {
-        GameObject go = Resources.Load("Prefabs/StreetPeople") as GameObject;
-        GameObject go1 = Resources.Load("Prefabs/Car") as GameObject;
-        PoolManager._ins.CreateNewTypePool("StreetPeopleBase" + mapId, go, 10, Vector3.left * 5000.0f);
-        PoolManager._ins.CreateNewTypePool("StreetCar" + mapId, go1, 10, Vector3.left * 5000.0f);
+        GameObject peoplePrefab = Resources.Load("Prefabs/StreetPeople") as GameObject;
+        GameObject carPrefab = Resources.Load("Prefabs/Car") as GameObject;
+        PoolManager._ins.CreateNewTypePool("StreetPeopleBase" + mapId, peoplePrefab, 10, Vector3.left * 5000.0f);
+        PoolManager._ins.CreateNewTypePool("StreetCar" + mapId, carPrefab, 10, Vector3.left * 5000.0f);
     }
     //加速
     public void ClickAddSpeed(int tableId)
@@ -1289,12 +1289,12 @@ public class MapGroupItem : MonoBehaviour
     /// </summary>
     private void loopCutomInComeBooker()
     {
-        _TempDelayTime = GameDataUtils._mapbtnLevelUpInfoList[_mapId][GameDataUtils.currenGuestLevelList[_mapId]].guest;
+        _GuestDelayTime = GameDataUtils._mapbtnLevelUpInfoList[_mapId][GameDataUtils.currenGuestLevelList[_mapId]].guest;
         // Each cycle adds one pending walk-in customer, which OpenWalkToShop then turns into a
         // street person heading for the shop.
         _mustInShoppeopleNum += 1;
 
-        _scheduler.Schedule(loopCutomInComeBooker, _TempDelayTime, "loopCutomInComeBooker" + _mapId);
+        _scheduler.Schedule(loopCutomInComeBooker, _GuestDelayTime, "loopCutomInComeBooker" + _mapId);
     }
 
     /// <summary>
@@ -1304,35 +1304,35 @@ public class MapGroupItem : MonoBehaviour
     /// </summary>
     private void LoopCheckBarberSeatMap()
     {
-        temptableindex = CurCheckTableIndex + _mapId * 4;
+        globalTableIndex = CurCheckTableIndex + _mapId * 4;
 
-        MineBarberCtrl Bctrlist = mineBarberCtrlList[CurCheckTableIndex];
+        MineBarberCtrl barberCtrl = mineBarberCtrlList[CurCheckTableIndex];
 
         // Global table index 0 (first table of map 0) is always treated as unlocked, whatever
         // tableIsUnLock holds; every other table must be flagged unlocked before it can take
         // customers.
-        isLocktable = temptableindex == 0 ? false : !GameDataUtils.tableIsUnLock[temptableindex];
+        isLocktable = globalTableIndex == 0 ? false : !GameDataUtils.tableIsUnLock[globalTableIndex];
         if (!isLocktable)
         {
-            if (Bctrlist.isseatReady())
+            if (barberCtrl.isseatReady())
             {
                 // A booking is consumed before the barber acts; an empty queue returns the shared
                 // nullOrderInfor sentinel, and only then does the barber fall back to its idle
                 // check.
                 if (!DeQueueCustomOrderInforQueue().Equals(nullOrderInfor))
                 {
-                    Bctrlist.LoopCheckBarberSeat();
+                    barberCtrl.LoopCheckBarberSeat();
                 }
                 else
                 {
-                    Bctrlist.CurBarber.CheckIdleStage();
+                    barberCtrl.CurBarber.CheckIdleStage();
                 }
             }
             else
             {
                 // A table whose seat is not ready never touches the queue; it only advances its
                 // own seat cursor so the next visit checks another seat.
-                Bctrlist.InCreateCurCheckSeatIndex();
+                barberCtrl.InCreateCurCheckSeatIndex();
             }
         }
 
@@ -1389,9 +1389,9 @@ public class MapGroupItem : MonoBehaviour
         {
             // Picks a random colour from the configured list; an empty list would make the index
             // out of range.
-            int randomVipId = GameDataUtils.SundryItemInfo._styleColors.Count;
+            int styleColorCount = GameDataUtils.SundryItemInfo._styleColors.Count;
 
-            int rndomId = UnityEngine.Random.Range(0, randomVipId);
+            int rndomId = UnityEngine.Random.Range(0, styleColorCount);
             HairStyleImage.color = GameDataUtils.SundryItemInfo._styleColors[rndomId];
             HairStyleImage.sprite = _VipStyle;
         }
@@ -1499,7 +1499,7 @@ public class MapGroupItem : MonoBehaviour
     /// plays backwards, at 5 the VIP leaves, and at 7 the reward panel opens and the counter
     /// resets, ending the loop.
     /// </summary>
-    public void VipBeginChangeHair(BigInteger priceNumStr)
+    public void VipBeginChangeHair(BigInteger priceNum)
     {
         VipTimeCount++;
         if (VipTimeCount == 3)
@@ -1517,12 +1517,12 @@ public class MapGroupItem : MonoBehaviour
         }
         if (VipTimeCount == 7)
         {
-            GameController._instance.OpenVipGetPricePanel(priceNumStr);
+            GameController._instance.OpenVipGetPricePanel(priceNum);
             VipTimeCount = 0;
         }
         else
         {
-            _scheduler.Schedule(() => { VipBeginChangeHair(priceNumStr); }, 1f, "");
+            _scheduler.Schedule(() => { VipBeginChangeHair(priceNum); }, 1f, "");
         }
     }
 }

@@ -102,7 +102,7 @@ public class MapRoot:MonoBehaviour
 		[HideInInspector]
 		public RectTransform BuffBtnRectTr;
 
-		public global::AIPathfinding.HumanSimulator HumanSimulator
+		public HumanSimulator HumanSimulator
 		{
 			get
 			{
@@ -130,9 +130,9 @@ public class MapRoot:MonoBehaviour
 			this._mScheduler = GameController._instance.mLogicScheduler;
 			for (int i = 0; i < GameDataUtils.MapUnLockInfoList.Count; i++)
 			{
-				MapGroupItem component = base.transform.Find("MapRroup/CyttingMapsScrollGroup/Viewport/Content/MapGroupItem" + i).GetComponent<MapGroupItem>();
-				component.initMapId();
-				this.MapGroupItemList.Add(component);
+				MapGroupItem mapGroupItem = base.transform.Find("MapRroup/CyttingMapsScrollGroup/Viewport/Content/MapGroupItem" + i).GetComponent<MapGroupItem>();
+				mapGroupItem.initMapId();
+				this.MapGroupItemList.Add(mapGroupItem);
 				this.LevelUpBtnList.Add(this.MapGroupItemList[i].LevelUpBtnList);
 			}
 			this.ContentRoot = base.transform.Find("MapRroup/CyttingMapsScrollGroup/Viewport/Content").GetComponent<RectTransform>();
@@ -223,7 +223,7 @@ public class MapRoot:MonoBehaviour
 			{
 				MSoundManager.OpenAllSound();
 			}
-			CommonFlowEventMonitor._ins.AddDBKeyEventListener("ClickBookBuffBtnAddCustomer", new ListenerDel<CEventObj>(this.ClickBookBuffBtnAddCustomer));
+			CommonFlowEventMonitor._ins.AddDBKeyEventListener("ClickBookBuffBtnAddCustomer", this.ClickBookBuffBtnAddCustomer);
 			if (GameDataUtils.IsFinishNewPlayerGuide >= 5)
 			{
 				this.CountBookShowTime();
@@ -253,17 +253,17 @@ public class MapRoot:MonoBehaviour
 			}
 			else
 			{
-				this.CurrentBookBuffTime = (float)GameDataUtils.SundryItemInfo.bookbuffShowTime;
+				this.CurrentBookBuffTime = GameDataUtils.SundryItemInfo.bookbuffShowTime;
 			}
 			if (this.CurrentBookBuffTime <= 0f)
 			{
-				this.CurrentBookBuffTime = (float)GameDataUtils.SundryItemInfo.bookbuffShowTime;
+				this.CurrentBookBuffTime = GameDataUtils.SundryItemInfo.bookbuffShowTime;
 				this.MapGroupItemList[maxUnlockMapId].BookSeatCanClick();
 				this.ceObj.MapId = maxUnlockMapId;
-				SDKSupervisorDemo.GADesignEvent("RandomEvent3_Appear", Array.Empty<string>());
+				SDKSupervisorDemo.GADesignEvent("RandomEvent3_Appear");
 				CEventMonitor<CEventObj>.DisPatchEvent("OpenBookBuffBtnEvent", this.ceObj);
 			}
-			this._mScheduler.Schedule(new Action(this.CountBookShowTime), 1f, "CountBookBuffShowTime");
+			this._mScheduler.Schedule(this.CountBookShowTime, 1f, "CountBookBuffShowTime");
 		}
 
 		/// <summary>
@@ -284,7 +284,7 @@ public class MapRoot:MonoBehaviour
 				MSoundManager.PlayMusic("BGM0" + this.currentMusicPlayIndex, 1f, false);
 				this.currentMusicPlayLength = 0f;
 			}
-			this._mScheduler.Schedule(new Action(this.LoopCheckMusicPlay), 5f, string.Empty);
+			this._mScheduler.Schedule(this.LoopCheckMusicPlay, 5f, string.Empty);
 		}
 
 		/// <summary>
@@ -320,13 +320,13 @@ public class MapRoot:MonoBehaviour
 		/// </summary>
 		public void OpenAddSpeedBuffUIBtn()
 		{
-			if (GameDataUtils.IsFinishNewPlayerGuide >= 5 && !GameDataUtils._AllBuffsList["SpeedUp"].isOpen && GameController._instance.CurrentTime / (float)GameDataUtils.SundryItemInfo.AddSpeedBuffBeginTime >= (float)this.timeNum)
+			if (GameDataUtils.IsFinishNewPlayerGuide >= 5 && !GameDataUtils._AllBuffsList["SpeedUp"].isOpen && GameController._instance.CurrentTime / GameDataUtils.SundryItemInfo.AddSpeedBuffBeginTime >= this.timeNum)
 			{
 				this.timeNum++;
 				CommonFlowEventMonitor._ins.DispatchDBEvent("OpenAddSpeedBuffUIBtn", this.ceObj);
-				SDKSupervisorDemo.GADesignEvent("RandomEvent1_Appear", Array.Empty<string>());
+				SDKSupervisorDemo.GADesignEvent("RandomEvent1_Appear");
 			}
-			GameController._instance.mLogicScheduler.Schedule(new Action(this.OpenAddSpeedBuffUIBtn), 1f, string.Empty);
+			GameController._instance.mLogicScheduler.Schedule(this.OpenAddSpeedBuffUIBtn, 1f, string.Empty);
 		}
 
 		/// <summary>
@@ -390,27 +390,27 @@ public class MapRoot:MonoBehaviour
 		public void LoadSprite()
 		{
 			this.spriteDic = new Dictionary<string, Sprite>();
-			List<string> list = new List<string>();
+			List<string> keys = new List<string>();
 			for (int i = 1; i <= GameDataUtils.MapUnLockInfoList.Count; i++)
 			{
 				for (int j = 1; j <= GameDataUtils.barberLevelUnLockInfoList[i - 1].Count; j++)
 				{
 					for (int k = 1; k <= GameDataUtils.styleLevelInfoList[i - 1][j - 1].Count; k++)
 					{
-						string item = string.Concat(new string[]
+						string key = string.Concat(new string[]
 						{
 							i.ToString(),
 							j.ToString(),
 							"-",
 							k.ToString()
 						});
-						list.Add(item);
+						keys.Add(key);
 					}
 				}
 			}
-			for (int l = 0; l < list.Count; l++)
+			for (int l = 0; l < keys.Count; l++)
 			{
-				this.spriteDic.Add(list[l], PPTextureManage.getInstance().LoadAtlasSprite(EnumUtils.GetTexturePackPath(TexturePackPath.peopleHairStyle), list[l]));
+				this.spriteDic.Add(keys[l], PPTextureManage.getInstance().LoadAtlasSprite(EnumUtils.GetTexturePackPath(TexturePackPath.peopleHairStyle), keys[l]));
 			}
 			// Generated keys always have two or more digits before the dash, so these two keys
 			// never clash with them.
@@ -423,14 +423,14 @@ public class MapRoot:MonoBehaviour
 		/// </summary>
 		public void UnLockNextMapState()
 		{
-			int num = GameDataUtils.MaxUnlockMapId + 1;
-			if (num >= GameDataUtils.MapUnLockInfoList.Count)
+			int nextMapId = GameDataUtils.MaxUnlockMapId + 1;
+			if (nextMapId >= GameDataUtils.MapUnLockInfoList.Count)
 			{
-				num = GameDataUtils.MapUnLockInfoList.Count - 1;
+				nextMapId = GameDataUtils.MapUnLockInfoList.Count - 1;
 			}
-			if (this.mMapGroupItemList[num] != null)
+			if (this.mMapGroupItemList[nextMapId] != null)
 			{
-				this.mMapGroupItemList[num].CheckUnLockButton();
+				this.mMapGroupItemList[nextMapId].CheckUnLockButton();
 			}
 		}
 
@@ -459,7 +459,7 @@ public class MapRoot:MonoBehaviour
 			this.SetFingerPos(this.mineBarberCtrl.GuidePointRectTr2.transform.position);
 			this.guideCB = delegate()
 			{
-				global::CommonWorkFlow.UIBase.PanelManager.instance.CloseCurrentPanel();
+				CommonWorkFlow.UIBase.PanelManager.instance.CloseCurrentPanel();
 				GameController._instance.OpenUgradePanel(0, 0);
 				GameController._instance.UpgradePanelUI.UISetFinger();
 				this.LockMainPanel(true);
@@ -477,8 +477,8 @@ public class MapRoot:MonoBehaviour
 			CEventMonitor<CEventObj>.DisPatchEvent("OpenBookBuffBtnEvent", this.ceObj);
 			this.guideCB = delegate()
 			{
-				global::CommonWorkFlow.UIBase.PanelManager.instance.CloseCurrentPanel();
-				SDKSupervisorDemo.GADesignEvent("Guide_book", Array.Empty<string>());
+				CommonWorkFlow.UIBase.PanelManager.instance.CloseCurrentPanel();
+				SDKSupervisorDemo.GADesignEvent("Guide_book");
 				this.BeginGuideVip();
 				this.CloseFinger();
 				GameController._instance.OpenVedioTipsPanel(0, 2);
@@ -501,7 +501,7 @@ public class MapRoot:MonoBehaviour
 			GameController._instance.mLogicScheduler.Schedule(delegate()
 			{
 				this.CheckTimeAndIsInMainPanel(0);
-			}, (float)GameDataUtils.SundryItemInfo.NewGuideVipShowTime, string.Empty);
+			}, GameDataUtils.SundryItemInfo.NewGuideVipShowTime, string.Empty);
 		}
 
 		/// <summary>
@@ -510,7 +510,7 @@ public class MapRoot:MonoBehaviour
 		/// </summary>
 		public void CheckTimeAndIsInMainPanel(int type = 0)
 		{
-			if (global::CommonWorkFlow.UIBase.WindowSwitch.instance.CurPanel.name == "MainTableUI")
+			if (CommonWorkFlow.UIBase.WindowSwitch.instance.CurPanel.name == "MainTableUI")
 			{
 				this.LockMainPanel(false);
 				if (type == 0)
@@ -548,7 +548,7 @@ public class MapRoot:MonoBehaviour
 			this.SetFingerPos(btnTr.position);
 			this.guideCB = delegate()
 			{
-				global::CommonWorkFlow.UIBase.PanelManager.instance.CloseCurrentPanel();
+				CommonWorkFlow.UIBase.PanelManager.instance.CloseCurrentPanel();
 				this.CloseFinger();
 				this.LockMainPanel(true);
 			};
@@ -565,7 +565,7 @@ public class MapRoot:MonoBehaviour
 			CommonFlowEventMonitor._ins.DispatchDBEvent("OpenAddSpeedBuffUIBtn", this.ceObj);
 			this.guideCB = delegate()
 			{
-				global::CommonWorkFlow.UIBase.PanelManager.instance.CloseCurrentPanel();
+				CommonWorkFlow.UIBase.PanelManager.instance.CloseCurrentPanel();
 				this.LockMainPanel(true);
 				this.CloseFinger();
 			};
@@ -616,14 +616,14 @@ public class MapRoot:MonoBehaviour
 		/// </summary>
 		public void CameraMoveToVipMapPos(Callback moveOverCb, int targetId)
 		{
-			Vector2 v = new Vector2(0f, this.MapPosInitPos[targetId].y - 1000f);
+			Vector2 targetPos = new Vector2(0f, this.MapPosInitPos[targetId].y - 1000f);
 			DOTween.To(delegate()
 			{
 				return this.ContentRoot.anchoredPosition;
 			}, delegate(Vector2 x)
 			{
 				this.ContentRoot.anchoredPosition = x;
-			}, v, 0.3f).OnComplete(delegate()
+			}, targetPos, 0.3f).OnComplete(delegate()
 			{
 				if (moveOverCb != null)
 				{
