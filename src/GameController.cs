@@ -47,7 +47,7 @@ public class GameController : MonoBehaviour
     #endregion
 
     #region 属性
-    public System.DateTime m_NowDateTime
+    public DateTime m_NowDateTime
     {
         get { return m_nowdatetime; }
     }
@@ -119,7 +119,7 @@ public class GameController : MonoBehaviour
                 uiPerfabPool.Add(basevewArray[i].name, basevewArray[i]);
             }
         }
-        CommonWorkFlow.UIBase.WindowSwitch.instance.UIPerfabPool = uiPerfabPool;
+        WindowSwitch.instance.UIPerfabPool = uiPerfabPool;
     }
 
     private void InitGameCtrl()
@@ -178,7 +178,7 @@ public class GameController : MonoBehaviour
     }
 
     int _lineLevelUpCountTime;
-    public int LineLevelUpCountTime1 {
+    public int LineLevelUpCountTime {
         get { return _lineLevelUpCountTime;}
         set {_lineLevelUpCountTime= value;}
     }
@@ -473,7 +473,7 @@ public class GameController : MonoBehaviour
     #region 初级会员面板
 
 
-    public void OpenVipGetPricePanel( System.Numerics.BigInteger num)
+    public void OpenVipGetPricePanel( BigInteger num)
     {
         VipPricePanel _VipPricePanel = m_Pm.OpenPanel<VipPricePanel>(nameof(VipPricePanel), "Prefabs/UI/" + nameof(VipPricePanel));
         _VipPricePanel.InitType(num);    
@@ -600,7 +600,7 @@ public class GameController : MonoBehaviour
     {
         // CurrentTime counts blocks of 60 frames, which equals seconds only while the frame rate
         // matches that rate.
-        if (Time.frameCount % 60 == 0)
+        if (Time.frameCount % TimeHelper.GameIndex == 0)
         {
             CurrentTime++;
 
@@ -656,7 +656,7 @@ public class GameController : MonoBehaviour
             //离线时间足够
             if (costTime >= 60)
             {
-                if (CommonWorkFlow.UIBase.WindowSwitch.instance.CurPanel != null && GameDataUtils.IsFinishNewPlayerGuide >= 5)
+                if (WindowSwitch.instance.CurPanel != null && GameDataUtils.IsFinishNewPlayerGuide >= 5)
                 {
                     SDKSupervisorDemo.GADesignEvent("OffLine_Appear");
 
@@ -794,19 +794,19 @@ public class GameController : MonoBehaviour
 
         //理发等级
         var barberLevel = GameDataUtils.BarberLevel[tableId + _mapId * 4];
-        BigInteger ValueB = GameDataUtils.barberLevelInfoList[_mapId][tableId][barberLevel].value;
+        BigInteger barberValue = GameDataUtils.barberLevelInfoList[_mapId][tableId][barberLevel].value;
         //发型等级
         var hairStyleLevel = GameDataUtils.hairStyleLevel[tableId + _mapId * GameDataUtils.styleLevelInfoList[_mapId].Count] + 1;
         //收费升级等级
-        BigInteger ValueC = GameDataUtils._mapbtnLevelUpInfoList[_mapId][GameDataUtils.currenMoneyLevelList[_mapId]].money;
+        BigInteger priceMultiplier = GameDataUtils._mapbtnLevelUpInfoList[_mapId][GameDataUtils.currenMoneyLevelList[_mapId]].money;
         // A zero or negative pricing multiplier is treated as 1 so the price is never zeroed by
         // it.
-        if(ValueC <=0)
-        ValueC = 1;
+        if(priceMultiplier <=0)
+        priceMultiplier = 1;
 
         // Price is barber value times (hair style level + 1) times the pricing multiplier, e.g. 50
         // × 3 × 4 = 600.
-        Value = GameDataUtils.MultiplyBigInteger(ValueB * hairStyleLevel, ValueC);
+        Value = GameDataUtils.MultiplyBigInteger(barberValue * hairStyleLevel, priceMultiplier);
         return Value;
     }
 

@@ -246,7 +246,7 @@ public class MainTableUI : BaseView
         // The step is subtracted before the fill is computed, so the first visible value is
         // already one step below full.
         BookBuffCurrentTime -= BookBuffStepTime;
-        float BookBuff = (float)BookBuffCurrentTime / (float)GameDataUtils.SundryItemInfo.bookBuffGoneTime;
+        float BookBuff = BookBuffCurrentTime / GameDataUtils.SundryItemInfo.bookBuffGoneTime;
         // The fill tweens over exactly one step, so it glides continuously between ticks instead
         // of jumping.
         DOTween.To(() => BookBuffTimeCountImg.fillAmount, x => BookBuffTimeCountImg.fillAmount = x, BookBuff, BookBuffStepTime);
@@ -334,7 +334,7 @@ public class MainTableUI : BaseView
     public void CountVipBtnGoneTime()
     {
         VipCurrentTime -= VipstepTime;
-        float vip = (float)VipCurrentTime / (float)GameDataUtils.SundryItemInfo.VipGoneTime;
+        float vip = VipCurrentTime / GameDataUtils.SundryItemInfo.VipGoneTime;
         DOTween.To(() => VipTimeCountImg.fillAmount, x => VipTimeCountImg.fillAmount = x, vip, VipstepTime);
         if (VipCurrentTime <= 0)
         {
@@ -434,8 +434,8 @@ public class MainTableUI : BaseView
         // Each tick subtracts 0.1 seconds. For example, a gone time of 10 gives 100 ticks before
         // the button closes.
         CurrentTime -= stepTime;
-        float playerMoveCameraTime = (float)CurrentTime / (float)GameDataUtils.SundryItemInfo.AddSpeedBuffGoneTime;
-        DOTween.To(()=> ClockTimeCountImg.fillAmount, x=> ClockTimeCountImg.fillAmount = x, playerMoveCameraTime, 0.1f);
+        float addSpeedFill = CurrentTime / GameDataUtils.SundryItemInfo.AddSpeedBuffGoneTime;
+        DOTween.To(()=> ClockTimeCountImg.fillAmount, x=> ClockTimeCountImg.fillAmount = x, addSpeedFill, stepTime);
         if (CurrentTime <= 0)
         {
             CloseBuffBtnWithChangeSmall(addSpeedBuffBtn,0);
@@ -449,7 +449,7 @@ public class MainTableUI : BaseView
         {
             CountAddSpeedbtnGoneTime();
 
-        }, 0.1f, "CountAddSpeedbtnGoneTime");
+        }, stepTime, "CountAddSpeedbtnGoneTime");
     }
 
 
@@ -547,12 +547,12 @@ public class MainTableUI : BaseView
             }
             // This is the bar fill ratio. It can exceed 1 once experience passes the cost, and
             // that is what shows the level-up button below.
-            float var = (float)experenceValue / (float)currentLevelCost;
-            DOTween.To(() => experenceBar.value, x => experenceBar.value = x, var, 0.5f).SetEase(Ease.InOutBack);
+            float fillRatio = (float)experenceValue / (float)currentLevelCost;
+            DOTween.To(() => experenceBar.value, x => experenceBar.value = x, fillRatio, 0.5f).SetEase(Ease.InOutBack);
             // The level-up button is only switched on while it is inactive. Because this method
             // runs every 0.25 seconds, the rating prompt inside can only open once per level
             // reached.
-            if (var >= 1 && !LevelUpBtn.gameObject.activeSelf == true)
+            if (fillRatio >= 1 && !LevelUpBtn.gameObject.activeSelf == true)
             {
                 // The rating prompt is tied to displayed levels that are multiples of 5 (5, 10,
                 // 15…). Level 0 is skipped, and the SDK decides whether a review may be shown.
@@ -640,14 +640,14 @@ public class MainTableUI : BaseView
     public void DoDweenBtn(Text levelText,Text costText,Image lockImg)
     {
         Vector3 starvec3 = Vector3.one;
-        Tween temppVar2 = DOTween.To(() => starvec3, x => starvec3 = x, targetScale, timeCount).OnUpdate(() =>
+        Tween scaleUpTween = DOTween.To(() => starvec3, x => starvec3 = x, targetScale, timeCount).OnUpdate(() =>
         {
             levelText.transform.localScale = starvec3;
             costText.transform.localScale = starvec3;
             lockImg.transform.localScale = starvec3; ;
 
         });
-        temppVar2.OnComplete(() =>
+        scaleUpTween.OnComplete(() =>
         {
             starvec3 = targetScale;
             DOTween.To(() => starvec3, x => starvec3 = x, Vector3.one, timeCount).OnUpdate(() =>
@@ -734,7 +734,7 @@ public class MainTableUI : BaseView
             GuestBtn.interactable = false;
             GameController._instance.m_MapRoot.mMapGroupItemList[_mapId].BookSeatUpEffectsPlay();
 
-            GameController._instance.LineLevelUpCountTime1++;
+            GameController._instance.LineLevelUpCountTime++;
         }
         GuestCheckInfo();
     }
@@ -801,7 +801,7 @@ public class MainTableUI : BaseView
             CustomerCutHairSpeedBtn.interactable = false;
             GameController._instance.m_MapRoot.mMapGroupItemList[_mapId].SeatUpEffectsPlay();
             CustomerCutSpeedCheckInfo();
-            GameController._instance.LineLevelUpCountTime1++;
+            GameController._instance.LineLevelUpCountTime++;
         }
     }
 
@@ -860,7 +860,7 @@ public class MainTableUI : BaseView
 
             MoneyBtn.interactable = false;
             GameController._instance.m_MapRoot.mMapGroupItemList[_mapId].TableUpEffectsPlay();
-            GameController._instance.LineLevelUpCountTime1++;
+            GameController._instance.LineLevelUpCountTime++;
         }
         moneyCheckInfo();
     }

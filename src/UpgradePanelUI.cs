@@ -136,10 +136,10 @@ public class UpgradePanelUI : BaseView
     private void LoadBarberInfo()
     {
         // Text keys are one-based. For example, mapId 0 and tableId 2 give "map1_3_Name".
-        string param1 = "map" + (_mapId + 1).ToString() + "_" + (_tableId + 1).ToString() + "_Name";
-        string param2 = "map" + (_mapId + 1).ToString() + "_" + (_tableId + 1).ToString() + "_txt";
-        barberName.text = TextLanguageMessage.ChangeLanguage(param1);
-        introductText.text = TextLanguageMessage.ChangeLanguage(param2);
+        string nameKey = "map" + (_mapId + 1).ToString() + "_" + (_tableId + 1).ToString() + "_Name";
+        string introKey = "map" + (_mapId + 1).ToString() + "_" + (_tableId + 1).ToString() + "_txt";
+        barberName.text = TextLanguageMessage.ChangeLanguage(nameKey);
+        introductText.text = TextLanguageMessage.ChangeLanguage(introKey);
         // The sprite key joins the zero-based ids with no separator, so mapId 1 with tableId 23
         // gives the same key as mapId 12 with tableId 3.
         BarberHeadIcon.sprite = GameController._instance.BarberHairStyleDic["BarberHairStyle" + _mapId + _tableId];
@@ -161,11 +161,11 @@ public class UpgradePanelUI : BaseView
         }, 0.5f, "UpdateUpgradeInfo");
     }
 
-    private int seatNum;
+    private int seatLevelCount;
 
     public void SeatLevelUpUIInfo(int tableId, int mapId)
     {
-        seatNum = GameDataUtils.seatLevelInfoList[mapId][tableId].Count;
+        seatLevelCount = GameDataUtils.seatLevelInfoList[mapId][tableId].Count;
         _tableId = tableId;
         // Flat index is table + map * 4, four tables a map. For example, map 1 and table 2 give
         // index 6.
@@ -176,7 +176,7 @@ public class UpgradePanelUI : BaseView
         seatValue.text = GameDataUtils.seatLevelInfoList[_mapId][tableId][seatLevel].seatNum.ToString();
         // Levels are stored from zero and shown from one. For example, stored level 2 of 4 shows
         // "3/4".
-        seatLevelNum.text = (GameDataUtils.seatLevel[_tableId + mapId * 4] + 1) + "/" + seatNum;
+        seatLevelNum.text = (GameDataUtils.seatLevel[_tableId + mapId * 4] + 1) + "/" + seatLevelCount;
         upgradeCost.text = "$" + GameDataUtils.getUnitOnePointString(seatLvupCost);
         CheckSeatButtonStage(seatLvupCost, seatLevel);
     }
@@ -187,7 +187,7 @@ public class UpgradePanelUI : BaseView
         
         // The button is enabled only when the player can pay and at least one level is left,
         // because the last entry of the level list is the maximum.
-        if (GameDataUtils.CurrentMoney >= seatLvUpCost && seatLevel < seatNum - 1)
+        if (GameDataUtils.CurrentMoney >= seatLvUpCost && seatLevel < seatLevelCount - 1)
         {
             seatlevelBtn.interactable = true;
             SeatUpgradeImage.material = null;
@@ -199,7 +199,7 @@ public class UpgradePanelUI : BaseView
 
             // At the maximum level the cost text is replaced by the max-level label, so no cost is
             // shown for a level that cannot be bought.
-            if (seatLevel == seatNum - 1)
+            if (seatLevel == seatLevelCount - 1)
             {
                 //椅子满级后，只显示满级
                 upgradeCost.text = TextLanguageMessage.ChangeLanguage("满级");
@@ -214,7 +214,7 @@ public class UpgradePanelUI : BaseView
         // second wait between refreshes.
         int seatLevel = GameDataUtils.seatLevel[_tableId + _mapId * 4];
         BigInteger seatLvUpCost = GameDataUtils.seatLevelInfoList[_mapId][_tableId][seatLevel].lvUpCost;
-        if (GameDataUtils.CurrentMoney >= seatLvUpCost && seatLevel < seatNum - 1)
+        if (GameDataUtils.CurrentMoney >= seatLvUpCost && seatLevel < seatLevelCount - 1)
         {
             _seatBtnAnimation.Play();
             CheckSeatButtonStage(seatLvUpCost, seatLevel);
@@ -231,7 +231,7 @@ public class UpgradePanelUI : BaseView
 
             // A higher seat level unlocks more seating at this station on the map.
             GameController._instance.m_MapRoot.mMapGroupItemList[_mapId].mineBarberCtrlList[_tableId].UnlockNewTable();
-            GameController._instance.LineLevelUpCountTime1++;
+            GameController._instance.LineLevelUpCountTime++;
         }
         else
         {
@@ -239,7 +239,7 @@ public class UpgradePanelUI : BaseView
             ImageGrey.OnImageGrey(SeatUpgradeImage);
 
             //椅子满级后，只显示满级
-            if (seatLevel == seatNum - 1)
+            if (seatLevel == seatLevelCount - 1)
             {
                 upgradeCost.text = TextLanguageMessage.ChangeLanguage("满级");
             }
@@ -257,10 +257,10 @@ public class UpgradePanelUI : BaseView
         BigInteger barberLvUpCost = GameDataUtils.barberLevelInfoList[_mapId][tableId][barberLevel].lvUpCost;
         // The shown barber value is scaled by the hairstyle level counted from one. For example, a
         // base value of 100 at hairstyle level 2 shows 300.
-        int l = GameDataUtils.hairStyleLevel[_tableId + _mapId * 4] + 1;
+        int hairStyleMultiplier = GameDataUtils.hairStyleLevel[_tableId + _mapId * 4] + 1;
         barberValue.text =
             GameDataUtils.getUnitOnePointString(GameDataUtils.barberLevelInfoList[_mapId][tableId][barberLevel].value *
-                                                          l);
+                                                          hairStyleMultiplier);
 
         barberlevelNum.text = (GameDataUtils.BarberLevel[_tableId + _mapId * 4] + 1) + "/" + barberLevelCout;
         barberupgradeCost.text = "$" + GameDataUtils.getUnitOnePointString(barberLvUpCost);
@@ -310,7 +310,7 @@ public class UpgradePanelUI : BaseView
             ceObj.afterMoney = GameDataUtils.CurrentMoney;
             CommonFlowEventMonitor._ins.DispatchDBEvent("SetMainTableUIMoney", ceObj);
             BarberLevelUIInfo(_tableId, _mapId);
-            GameController._instance.LineLevelUpCountTime1++;
+            GameController._instance.LineLevelUpCountTime++;
         }
         else
         {
@@ -384,7 +384,7 @@ public class UpgradePanelUI : BaseView
             ceObj.afterMoney = GameDataUtils.CurrentMoney;
             CommonFlowEventMonitor._ins.DispatchDBEvent("SetMainTableUIMoney", ceObj);
             HairStyleUIInfo(_tableId, _mapId);
-            GameController._instance.LineLevelUpCountTime1++;
+            GameController._instance.LineLevelUpCountTime++;
         }
         else
         {
