@@ -153,9 +153,9 @@ public class AgencyBehaviour : MonoBehaviour
     void LoopMovingAction()
     {
         isMoveing = true;
-        var v3 = (Vector3)CalculatedAgencyPos();
+        var nextPos = (Vector3)CalculatedAgencyPos();
 
-        DOTween.To(() => transform.localPosition, x => transform.localPosition = x, v3, 0.02f);//添加移动动画效果
+        DOTween.To(() => transform.localPosition, x => transform.localPosition = x, nextPos, 0.02f);//添加移动动画效果
         DoRotate();
 
         if (typeName == TypeName.Car)

@@ -273,16 +273,16 @@ public class BarberBase : MonoBehaviour
 
     public void Builderbarber()
     {
-        PeopleSkinClothesColorInfo tmpWIFI = new PeopleSkinClothesColorInfo();
+        PeopleSkinClothesColorInfo colorInfo = new PeopleSkinClothesColorInfo();
         // Colours are looked up with the same flat map*4+table index as the seat levels.
-        tmpWIFI = GameDataUtils.SkinClothesColorInfoList[barberIndex][tableNum + _mapId * 4];
+        colorInfo = GameDataUtils.SkinClothesColorInfoList[barberIndex][tableNum + _mapId * 4];
         // The key joins the 1-based map and table numbers, so map 0 table 2 gives "13-1".
         string key = (_mapId + 1).ToString() + (tableNum + 1).ToString() + "-1";
         if (GameController._instance.m_MapRoot.spriteDic.ContainsKey(key))
         {
             HairStyleImage.sprite = GameController._instance.m_MapRoot.spriteDic[key];
         }
-        changeColor(tmpWIFI);
+        changeColor(colorInfo);
     }
 
     public Sprite GetPackSprite(string pictureName)

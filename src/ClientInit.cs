@@ -106,34 +106,34 @@ public class ClientInit : MonoBehaviour
         // pants colour.
         LaceImage.gameObject.SetActive(false);
         PantsSkirtImage.gameObject.SetActive(false);
-        PeopleSkinClothesColorInfo t = new PeopleSkinClothesColorInfo();
-        t = GameDataUtils.SkinClothesColorInfoList[manIndex][UnityEngine.Random.Range(0, count)];
+        PeopleSkinClothesColorInfo colorInfo = new PeopleSkinClothesColorInfo();
+        colorInfo = GameDataUtils.SkinClothesColorInfoList[manIndex][UnityEngine.Random.Range(0, count)];
         HairStyleImage.color = InitHairStyleColor;
         HairStyleImage.sprite = GameController._instance.m_MapRoot.spriteDic["1-1"];
-        changeColor(t);
+        changeColor(colorInfo);
 
     }
     public void WomanClientChaneColor()
     {
         int count = GameDataUtils.SkinClothesColorInfoList[womanIndex].Count;
-        PeopleSkinClothesColorInfo t = new PeopleSkinClothesColorInfo();
-        t = GameDataUtils.SkinClothesColorInfoList[womanIndex][UnityEngine.Random.Range(0, count)];
+        PeopleSkinClothesColorInfo colorInfo = new PeopleSkinClothesColorInfo();
+        colorInfo = GameDataUtils.SkinClothesColorInfoList[womanIndex][UnityEngine.Random.Range(0, count)];
         // Only woman outfits show and colour the lace; the neutral outfit colours its pants too.
         LaceImage.gameObject.SetActive(true);
-        LaceImage.color = t.decorateColorStr;
+        LaceImage.color = colorInfo.decorateColorStr;
         PantsSkirtImage.gameObject.SetActive(true);
-        PantsSkirtImage.color = t.pantsAndSkirtColorStr;
+        PantsSkirtImage.color = colorInfo.pantsAndSkirtColorStr;
         // Woman hair is tinted white so the sprite keeps its own colours. The other outfits use
         // the fixed dark hair colour.
         HairStyleImage.color = Color.white;
         HairStyleImage.sprite = GameController._instance.m_MapRoot.spriteDic["1-2"];
-        changeColor(t);
+        changeColor(colorInfo);
     }
     public void neutralClientChangeColor()
     {
-        PeopleSkinClothesColorInfo t = new PeopleSkinClothesColorInfo();
+        PeopleSkinClothesColorInfo colorInfo = new PeopleSkinClothesColorInfo();
         int count = GameDataUtils.SkinClothesColorInfoList[naturalIndex].Count;
-        t = GameDataUtils.SkinClothesColorInfoList[naturalIndex][UnityEngine.Random.Range(0, count)];
+        colorInfo = GameDataUtils.SkinClothesColorInfoList[naturalIndex][UnityEngine.Random.Range(0, count)];
         HairStyleImage.color = InitHairStyleColor;
         HairStyleImage.sprite = GameController._instance.m_MapRoot.spriteDic["1-1"];
         // A pooled customer may still show the lace from an earlier woman outfit, so its
@@ -146,9 +146,9 @@ public class ClientInit : MonoBehaviour
         {
             PantsSkirtImage.gameObject.SetActive(true);
         }
-        PantsSkirtImage.color = t.pantsAndSkirtColorStr;
+        PantsSkirtImage.color = colorInfo.pantsAndSkirtColorStr;
 
-        changeColor(t);
+        changeColor(colorInfo);
     }
 
     /// <summary>

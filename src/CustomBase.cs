@@ -114,7 +114,7 @@ public class CustomBase : MonoBehaviour
             TargetHairStyleRoot.gameObject.SetActive(false);
         }
 
-        BubbleRootRoot = GameObject.Instantiate(GameController._instance.m_MapRoot.MHBarberFacePaoPao, targetPos, Quaternion.identity).transform;
+        BubbleRootRoot = GameObject.Instantiate(GameController._instance.m_MapRoot.MHBarberFacePaoPao, BubbleRootPos, Quaternion.identity).transform;
         BubbleRootRoot.transform.SetParent(transform, false);
         BubbleRootRoot.localEulerAngles = new Vector3(0, 0, 180);
 
@@ -139,31 +139,31 @@ public class CustomBase : MonoBehaviour
         // of the unlock list for this map; GetTableIdMapId must run before this.
         int deskLevel = int.Parse(_tableID.Substring(5)) - 1;
         List<int> sexTypeList = GameDataUtils.barberLevelUnLockInfoList[_mapId][deskLevel].customSexType;
-        int tempInt = 0;
+        int sexType = 0;
         // With two or more entries a random one is picked; with exactly one it is used; an empty
         // list throws on index 0.
         if (sexTypeList.Count >= 2)
         {
-            tempInt = sexTypeList[UnityEngine.Random.Range(0, sexTypeList.Count)];
+            sexType = sexTypeList[UnityEngine.Random.Range(0, sexTypeList.Count)];
         }
         else
         {
-            tempInt = sexTypeList[0];
+            sexType = sexTypeList[0];
         }
 
         // Only the values 2, 3 and 4 change the look; any other value leaves the parts from the
         // pool as they were.
-        if (tempInt == 2)
+        if (sexType == 2)
         {
             ManClientChangeColor();
         }
 
-        if (tempInt == 3)
+        if (sexType == 3)
         {
             neutralClientChangeColor();
         }
 
-        if (tempInt == 4)
+        if (sexType == 4)
         {
             WomanClientChaneColor();
         }
@@ -221,10 +221,10 @@ public class CustomBase : MonoBehaviour
         int deskLevel = GameDataUtils.hairStyleLevel[index - 1 + _mapId * 4];
         // The upper bound of Random.Range is exclusive, so a desk level of 3 gives a style level
         // from 1 to 4.
-        int tempLevel = UnityEngine.Random.Range(1, deskLevel + 2);
+        int styleLevel = UnityEngine.Random.Range(1, deskLevel + 2);
         // The key is the map number plus one, then the table number, then the level, so map 0,
         // table 2, level 3 gives "12-3".
-        string styleName = (_mapId + 1) + index.ToString() + "-" + tempLevel;
+        string styleName = (_mapId + 1) + index.ToString() + "-" + styleLevel;
         if (!TargetHairStyleRoot.gameObject.activeSelf)
         {
             TargetHairStyleRoot.gameObject.SetActive(true);
@@ -635,7 +635,7 @@ public class CustomBase : MonoBehaviour
     private Vector3 TargetHairStyleRootPos = new Vector3(0, -100, 0);
     private Vector3 TargetHairStyleRootScale = new Vector3(100, 100, 1);
     private Quaternion TargetHairStyleQuaternion = new Quaternion(0f, 0f, -180f, 0f);
-    private Vector3 targetPos = new Vector3(0, -100, 0);
+    private Vector3 BubbleRootPos = new Vector3(0, -100, 0);
     private Transform TargetHairStyleRoot;
     private SpriteRenderer TargetHairStyle;
 

@@ -7,7 +7,7 @@ public class HairParticleSystemCtrl : MonoBehaviour
 
     public Color c11;
 
-    private float temp;
+    private float minColorValueBoost;
 
     private float h;
     private float s;
@@ -18,7 +18,7 @@ public class HairParticleSystemCtrl : MonoBehaviour
         effet01 = GetComponent<ParticleSystem>();
         effet02 = transform.Find("hair").GetComponent<ParticleSystem>();
 
-        temp = 60.0f / 255.0f;
+        minColorValueBoost = 60.0f / 255.0f;
     }
 
     /// <summary>
@@ -40,7 +40,7 @@ public class HairParticleSystemCtrl : MonoBehaviour
         Color.RGBToHSV(MainColor, out h, out s, out v);
         // V is raised by 60/255, about 0.235, for the minimum colour; Color.HSVToRGB does not
         // clamp V, so a colour that is already bright can go above 1.
-        v += temp;
+        v += minColorValueBoost;
         gradient.colorMin = Color.HSVToRGB(h, s, v);
         main.startColor = gradient;
     }

@@ -33,8 +33,7 @@ public class PriceGiftPanelUI : CommonWorkFlow.UIBase.BaseView
     { // 设置每个等级的价格界面
 
         // LevelNum indexes levelCost directly and must stay within its bounds.
-        BigInteger AddPriceNum2 = GameDataUtils.levelCost[GameDataUtils.LevelNum].GiftMoney;
-        AddPriceNum = AddPriceNum2;
+        AddPriceNum = GameDataUtils.levelCost[GameDataUtils.LevelNum].GiftMoney;
         GameController._instance.GatherNumAnimation(AddPriceNum, PriceNumText);
         loopCheckOutlineoffAdsBtn();
         SDKSupervisorDemo.GADesignEvent("PlayerLvUp_Appear");

@@ -9,8 +9,8 @@ public class TextLanguageMessage : MonoBehaviour
     /// </summary>
     public static void Init(Transform father)
     {
-        int num = father.childCount;
-        for (int i = 0; i < num; i++)
+        int childCount = father.childCount;
+        for (int i = 0; i < childCount; i++)
         {
             Transform until = father.GetChild(i);
             Text tex = until.GetComponent<Text>();

@@ -32,7 +32,7 @@ public class UIGuidedScore : CommonWorkFlow.UIBase.BaseView
 
     private RectTransform shouzhi;
 
-    private RectTransform sendtext;
+    private RectTransform evaluateTextRectTr;
 
     /// <summary>
     /// Both lists are filled in Awake in star order 0 to 4, and Start indexes them as 0 to 4, so
@@ -76,7 +76,7 @@ public class UIGuidedScore : CommonWorkFlow.UIBase.BaseView
 
         shouzhi = transform.Find("shouzhi").GetComponent<RectTransform>();
 
-        sendtext = transform.Find("Panel_Scores/evalute_txt").GetComponent<RectTransform>();
+        evaluateTextRectTr = transform.Find("Panel_Scores/evalute_txt").GetComponent<RectTransform>();
 
         // Child names follow the pattern "stars (i)". Renaming them in the hierarchy breaks these
         // lookups.
@@ -165,7 +165,7 @@ public class UIGuidedScore : CommonWorkFlow.UIBase.BaseView
         _star4More.gameObject.SetActive(false);
         _panelSend.gameObject.SetActive(false);
         PanelScore.gameObject.SetActive(true);
-        sendtext.gameObject.SetActive(true);
+        evaluateTextRectTr.gameObject.SetActive(true);
 
         // Places the pointing hand over the stars. showStars later moves it toward the buttons.
         shouzhi.anchoredPosition = new Vector2(265.7f, -84.8f);
@@ -282,7 +282,7 @@ public class UIGuidedScore : CommonWorkFlow.UIBase.BaseView
                 starsImages[i].gameObject.SetActive(false);
             }
         }
-        sendtext.gameObject.SetActive(false);
+        evaluateTextRectTr.gameObject.SetActive(false);
         shouzhi.anchoredPosition = new Vector2(174f, -268.5f);
         // Only the fifth star (index 4) locks the rating and shows the store branch. Any lower
         // star keeps the stars tappable so the player can change the choice.

@@ -115,12 +115,12 @@ namespace AIPathfinding
         {
             for (int i = 0; i < ObstaclesList.Count; i++)
             {
-                Vector3[] tempVector3 = ObstaclesList[i];
+                Vector3[] obstaclePoints = ObstaclesList[i];
 
                 List<Vector2> Allpoint = new List<Vector2>();
-                for (int p = 0; p < tempVector3.Length; p++)
+                for (int p = 0; p < obstaclePoints.Length; p++)
                 {
-                    Vector3 eachPoint = tempVector3[p];
+                    Vector3 eachPoint = obstaclePoints[p];
                     Allpoint.Add(eachPoint);
                 }
                 CoorPointToAddObstacle(Allpoint);

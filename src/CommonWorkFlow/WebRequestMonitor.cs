@@ -19,7 +19,7 @@ namespace CommonWorkFlow
         /// <summary>
         /// Only the Date response header is read, and the body is ignored.
         /// </summary>
-        private const string HttpAddressGoogle = "https://bing.com";
+        private const string HttpAddressBing = "https://bing.com";
         private DateTime dt;
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace CommonWorkFlow
         /// </summary>
         public void GetGMTUniversalTime(Callback startWebRequset, Callback<string> finishWebRequset, Callback Error)
         {
-            baseRequset(HttpAddressGoogle, startWebRequset, () =>
+            baseRequset(HttpAddressBing, startWebRequset, () =>
             {
                 if (finishWebRequset != null)
                 {
@@ -109,7 +109,7 @@ namespace CommonWorkFlow
         /// </summary>
         public void GetGMTUniversalTime(Callback startWebRequset, Callback<DateTime> finishWebRequset, Callback Error)
         {
-            baseRequset(HttpAddressGoogle, startWebRequset, () =>
+            baseRequset(HttpAddressBing, startWebRequset, () =>
             {
                 if (finishWebRequset != null)
                 {

@@ -30,12 +30,12 @@ namespace CommonWorkFlow.SoundManager
 
 		public static void AddAllSoundDemoAudioData()
 		{
-			AudioClip[] array = Resources.LoadAll<AudioClip>("sound");
-			for (int i = 0; i < array.Length; i++)
+			AudioClip[] clips = Resources.LoadAll<AudioClip>("sound");
+			for (int i = 0; i < clips.Length; i++)
 			{
 				MSoundManager.SoundDemoAudioData item = default(MSoundManager.SoundDemoAudioData);
-				item.audioclip = array[i];
-				MSoundManager.soundDemoAudioDatas[array[i].name] = item;
+				item.audioclip = clips[i];
+				MSoundManager.soundDemoAudioDatas[clips[i].name] = item;
 			}
 		}
 
